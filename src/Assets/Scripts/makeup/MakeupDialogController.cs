@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using System.Collections;
+
+public class MakeupDialogController : MonoBehaviour
+{
+    public Image mask;
+    public Transform kylie;
+
+    private Animator m_kylieAnimator;
+
+    private void Start()
+    {
+        m_kylieAnimator = kylie.GetComponentInChildren<Animator>();
+        kylie.localPosition = new Vector3(6.5f, kylie.transform.localPosition.y, kylie.transform.localPosition.z);
+    }
+
+    public void ShowDialog()
+    {
+        mask.transform.SetAsLastSibling();
+        mask.gameObject.SetActive(true);
+        mask.color = GameManager.Instance.kylieDialogColorAZero;
+        mask.DOFade(1, 0.5f);
+
+        m_kylieAnimator.Play("kylie_breath");
+
+        kylie.DOLocalMoveX(0.7f, 1f).SetEase(Ease.OutBack).SetDelay(0.5f).OnComplete(delegate {
+            StartCoroutine(DelayPlayAnim(m_kylieAnimator, "kylie_makeup", 0.5f));
+        });
+    }
+
+    private void OnAnimationOverCallBack()
+    {
+        StartCoroutine(HideDialog());
+    }
+
+    IEnumerator DelayPlayAnim(Animator animator, string animname, float delay) 
+	{
+		yield return new WaitForSeconds(delay);
+		animator.Play(animname);
+	}
+
+    IEnumerator HideDialog()
+    {
+        yield return kylie.transform.DOLocalMoveX(6.5f, 1f).SetEase(Ease.InBack).SetDelay(0.5f).WaitForCompletion();
+        yield return mask.DOFade(0, 0.25f).WaitForCompletion();
+        mask.gameObject.SetActive(false);
+        Destroy(gameObject);
+
+        MakeupManager.Instance.StartGame();
+    }
+}

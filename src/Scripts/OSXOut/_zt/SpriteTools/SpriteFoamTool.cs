@@ -1,0 +1,220 @@
+using DG.Tweening;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SpriteFoamTool : MonoBehaviour
+{
+    public float randomOffset = 0.25f;
+    public float randomScale = 0.5f;
+    [Range(0f,1f)]
+    public float addFoamCompleteRate = 0.9f;
+    public Sprite used;
+    public Transform foamPrefab;
+    public Transform foamAddContainer;
+    public ScribbleCheckData checkData;
+    public Action onComplete;
+    public Action<float> onProgress;
+    public GameObject tip;
+    public GameObject draggingTip;
+    [Header("Sound Effect")]
+    public string addFoamSoundPath;
+    public string removeFoamSoundPath;
+    public string startDragSoundPath;
+    public string dragingToolSoundPath;
+    public string startDragSoundTipPath;
+
+    private List<Vector2> foamZonePoints;
+    private Dictionary<string, Transform> foamsDictionary;
+    private bool m_isOver = false;
+    private ScribbleCheckData m_checkData;
+    private SpriteDrag m_Drager;
+    private Sprite m_default;
+    private SpriteRenderer m_render;
+    private void Start()
+    {
+        m_Drager = GetComponent<SpriteDrag>();
+        m_Drager.OnBeginDragAction += OnBeginDragAction;
+        m_Drager.OnDragAction += OnDragAction;
+        m_Drager.OnEndDragAction += OnEndDragAction;
+        m_Drager.OnTweenBackAction += OnTweenBackAction;
+        if (m_Drager.dragTarget)
+        {
+            m_render = m_Drager.dragTarget.GetComponent<SpriteRenderer>();
+        }
+        else
+        {
+            m_render = transform.GetComponent<SpriteRenderer>();
+        }
+        m_default = m_render.sprite;
+        if (checkData)
+        {
+            Init(checkData);
+        }
+    }
+    private void OnTweenBackAction(SpriteDrag obj)
+    {
+        if (m_isOver && onComplete != null)
+        {
+            onComplete();
+        }
+        m_render.sprite = m_default;
+    }
+    public void Init(ScribbleCheckData data)
+    {
+        m_checkData = data;
+        foamZonePoints = m_checkData.checkPoints;
+        foamsDictionary = new Dictionary<string, Transform>();
+        m_isOver = false;
+        m_Drager.canDrag = true;
+    }
+    private void OnBeginDragAction(SpriteDrag obj)
+    {
+        if (!string.IsNullOrEmpty(startDragSoundPath))
+        {
+            AudioManager.Instance.PlaySoundEffect(startDragSoundPath);
+        }
+
+        if (!string.IsNullOrEmpty(dragingToolSoundPath))
+        {
+            AudioManager.Instance.PlayMusic(dragingToolSoundPath, 1, true, true);
+        }
+        if (!string.IsNullOrEmpty(startDragSoundTipPath))
+        {
+            AudioManager.Instance.PlayMusic(startDragSoundTipPath);
+        }
+        if (used)
+        {
+            m_render.sprite = used;
+        }
+
+        if (tip)
+        {
+            tip.SetActive(false);
+        }
+        if (draggingTip)
+        {
+            draggingTip.SetActive(true);
+        }
+    }
+    private void OnDragAction(SpriteDrag obj)
+    {
+        if (!m_isOver)
+        {
+            Transform triggerPos = obj.triggerPos ? obj.triggerPos : obj.dragTarget;
+            AddFoam(triggerPos.position);
+        }
+
+    }
+    private void OnEndDragAction(SpriteDrag obj)
+    {
+        if (!string.IsNullOrEmpty(dragingToolSoundPath))
+        {
+            AudioManager.Instance.StopMusicByPath(dragingToolSoundPath);
+        }
+        m_render.sprite = m_default;
+        if (draggingTip)
+        {
+            draggingTip.SetActive(false);
+        }
+    }
+    #region add foam
+    private void AddFoam(Vector3 worldPos)
+    {
+        if (foamAddContainer == null)
+        {
+            return;
+        }
+        Vector2 pos = foamAddContainer.InverseTransformPoint(worldPos);
+        if (!m_isOver)
+        {
+            for (int i = 0; i < foamZonePoints.Count; i++)
+            {
+                Vector2 zonePoint = foamZonePoints[i];
+                string key = zonePoint.x + "-" + zonePoint.y;
+                if (!foamsDictionary.ContainsKey(key))
+                {
+                    if (Vector2.Distance(pos, zonePoint) < m_checkData.gridSize.x * 0.01f)
+                    {
+                        
+                        Transform foam = Instantiate<Transform>(foamPrefab);
+                        foam.parent = foamAddContainer;
+                        foam.localScale = Vector3.zero;
+                        foam.localPosition = new Vector3(zonePoint.x + UnityEngine.Random.Range(-randomOffset, randomOffset), zonePoint.y + UnityEngine.Random.Range(-randomOffset, randomOffset), -foamAddContainer.childCount * 0.01f);
+                        foam.DOScale(foamPrefab.localScale.x + UnityEngine.Random.Range(-randomScale, randomScale), 0.3f);
+                        foamsDictionary[key] = foam;
+                        if (!string.IsNullOrEmpty(addFoamSoundPath))
+                        {
+                            AudioManager.Instance.PlaySoundEffect(addFoamSoundPath);
+                        }
+
+                        float progress = foamsDictionary.Count / (float)m_checkData.checkPoints.Count;
+                        if (progress >= addFoamCompleteRate)
+                        {
+                            if (!string.IsNullOrEmpty(dragingToolSoundPath))
+                            {
+                                AudioManager.Instance.StopMusicByPath(dragingToolSoundPath);
+                            }
+                            m_Drager.canDrag = false;
+                            m_Drager.transform.localScale = Vector3.one;
+                            m_isOver = true;
+                            m_render.sprite = m_default;
+                            if (draggingTip)
+                            {
+                                draggingTip.SetActive(false);
+                            }
+                            m_Drager.BackPosition();
+                            return;
+                        }
+                    }
+                }
+            }
+        }
+        if (onProgress != null)
+        {
+            onProgress(foamsDictionary.Count / (float)m_checkData.checkPoints.Count + (1 - addFoamCompleteRate));
+        }
+    }
+    #endregion
+    #region remove foam
+    public void RemoveFoam(Vector3 worldPos, float radius)
+    {
+        Vector2 pos = foamAddContainer.InverseTransformPoint(worldPos);
+        for (int i = 0; i < foamZonePoints.Count; i++)
+        {
+            Vector2 zonePoint = foamZonePoints[i];
+            string key = zonePoint.x + "-" + zonePoint.y;
+            if (foamsDictionary.ContainsKey(key))
+            {
+                if (Vector2.Distance(pos, zonePoint) < radius)
+                {
+                    RemoveFoarmAnim(foamsDictionary[key]);
+                    foamsDictionary.Remove(key);
+                }
+            }
+        }
+        if (onProgress != null)
+        {
+            onProgress(1 - foamsDictionary.Count / ((float)foamZonePoints.Count));
+
+        }
+    }
+
+    private void RemoveFoarmAnim(Transform foam)
+    {
+        if (!string.IsNullOrEmpty(removeFoamSoundPath))
+        {
+            AudioManager.Instance.PlaySoundEffect(removeFoamSoundPath);
+        }
+        foam.DOScale(0, 0.25f).OnComplete(() =>
+        {
+            Destroy(foam.gameObject);
+        });
+    }
+    #endregion
+
+    public bool IsCleanOver()
+    {
+        return foamsDictionary.Count == 0;
+    }
+}
