@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dailycare.Tests
+{
+    // a test plays the game as the Player does: a scene started on a clean engine, then typed commands
+    public abstract class GameTest
+    {
+        protected readonly List<string> lines = new List<string>();
+
+        protected GameTest()
+        {
+            EngineHost.output = lines.Add;
+        }
+
+        protected void Start(string scene)
+        {
+            Host.Start(scene);
+        }
+
+        protected void Play(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                Host.Execute(command);
+            }
+        }
+
+        protected bool Printed(string text)
+        {
+            return lines.Any(l => l.Contains(text));
+        }
+
+        protected int Count(string text)
+        {
+            return lines.Count(l => l.Contains(text));
+        }
+
+        protected static T Get<T>(string path)
+        {
+            return Host.Find(path).GetComponent<T>();
+        }
+
+        protected static string Scene
+        {
+            get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+        }
+    }
+}
