@@ -1,5 +1,6 @@
 // Stand-in for the maker's plug-in SDK: network check, analytics, ads flag, alerts, billing and rating; nothing is ever bought here.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public enum SkuType
@@ -69,6 +70,12 @@ public class PluginManager : MonoBehaviour
         {
             OnStartIapEvent();
         }
+        StartCoroutine(EndIap());
+    }
+
+    IEnumerator EndIap()
+    {
+        yield return null;
         if (OnEndIapEvent != null)
         {
             OnEndIapEvent();

@@ -15,6 +15,7 @@ public class IapPopUp : MonoBehaviour
 
     void Start()
     {
+        AddIapListener();
         AudioManager.Instance.PlaySoundEffect("UI/pop_up_open", 1f, 0.2f);
 
         btnClose.transform.localScale = Vector3.zero;
@@ -86,6 +87,11 @@ public class IapPopUp : MonoBehaviour
             Destroy(gameObject);
         });
 
+    }
+
+    void OnDestroy()
+    {
+        RemoveIapListener();
     }
 
     void AddIapListener() {
