@@ -118,7 +118,7 @@ public class RoomDecUIController : MonoBehaviour
 		if (UnlockManager.instance.GetUnlockMapLevel() < 5)
 		{
             BasePageManager.sharedData["UnlockedMap"] = 5;
-			UnlockManager.instance.SetMapLevel(4);
+			UnlockManager.instance.SetMapLevel(5);
 		}
 	}
 
