@@ -158,7 +158,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : YieldInstruction, IDisposable
     {
         byte[] m_bytes;
 
@@ -179,7 +179,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public override bool keepWaiting { get { return !isDone; } }
 
         public Texture2D textureNonReadable
         {

@@ -13,7 +13,7 @@ namespace Dailycare.Tests
         // a bar's button, then an item of the icon list it shows
         void Pick(string button, string list, int item)
         {
-            Play("click /Canvas/bottom/" + button, "wait 1", "click /Canvas/left/toolIconBar/content/" + list + "/" + item);
+            Play("click /Canvas/bottom/" + button, "wait 1", "click /Canvas/left/toolIconBar/content/" + list + "/" + item, "wait 0.1");
         }
 
         [Fact]
