@@ -21,6 +21,7 @@ public class SpriteDrag : MonoBehaviour
 
     private bool m_isDragging;
     private bool m_isHovering;
+    private bool m_isBacking;
     private Vector3 m_defaultPos;
 
     void Start()
@@ -37,6 +38,10 @@ public class SpriteDrag : MonoBehaviour
         if (!enabled || !canDrag || m_isDragging)
         {
             return;
+        }
+        if (!m_isBacking)
+        {
+            m_defaultPos = dragTarget.localPosition;
         }
         m_isDragging = true;
         dragTarget.DOKill();
@@ -113,9 +118,11 @@ public class SpriteDrag : MonoBehaviour
 
     public void BackPosition()
     {
+        m_isBacking = true;
         dragTarget.DOKill();
         dragTarget.DOLocalMove(m_defaultPos, backTime).OnComplete(() =>
         {
+            m_isBacking = false;
             if (OnTweenBackAction != null)
             {
                 OnTweenBackAction(this);
