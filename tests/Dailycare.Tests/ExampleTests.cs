@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Player;
 using UnityEngine;
@@ -60,6 +61,22 @@ namespace Dailycare.Tests
             Play("click " + PopUp + "btnFullVersion", "click " + PopUp + "btnRestore");
             Assert.Equal(2, Count("alert: You've already purchased all items."));
             Assert.False(Printed("billing:"));
+        }
+
+        [Fact]
+        public void PurchaseReportedOnAPageUnlocksItsIcons()
+        {
+            Start("ShoppingPage");
+            Play("wait 1");
+            Transform popUp = UnityEngine.Object.Instantiate(Resources.Load<Transform>("IapPopUp"));
+            popUp.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+            Play("wait 1");
+            ToolIconButton[] icons = Host.Find("/Canvas").GetComponentsInChildren<ToolIconButton>(true);
+            GameObject[] locks = icons.Where(icon => icon.lockIcon != null).Select(icon => icon.lockIcon).ToArray();
+            Assert.Equal(7, locks.Length);
+            Report("OnPurchaseSuccessEvent", AllContent);
+            Play("wait 0.1");
+            Assert.All(locks, l => Assert.True(l == null));
         }
 
         [Fact]

@@ -72,5 +72,17 @@ namespace Dailycare.Tests
             Play("wait 1");
             Assert.Null(GameObject.Find("/Canvas/RateUsPopUp(Clone)"));
         }
+
+        [Fact]
+        public void MapButtonAsksBeforeGoingBackToTheMap()
+        {
+            const string Alert = "/Canvas/BackMapAlertPop(Clone)";
+            Start("PimpleTreatmentPage");
+            Play("wait 1", "click /Canvas/MapButton/btnMap", "wait 1", "click " + Alert + "/container/btnNo", "wait 3");
+            Assert.Null(GameObject.Find(Alert));
+            Assert.Equal("PimpleTreatmentPage", Scene);
+            Play("click /Canvas/MapButton/btnMap", "wait 1", "click " + Alert + "/container/btnYes", "wait 3");
+            Assert.Equal("MapPage", Scene);
+        }
     }
 }

@@ -122,15 +122,19 @@ namespace Player
             return bar;
         }
 
-        // an icon list of three items, each calling the view's method with its 1-based index
+        // an icon list of three items, each calling the view's method with its 1-based index; the last one is locked
         static RectTransform Icons(string name, ShoppingUIController ui, ShoppingViewController view, string method)
         {
             RectTransform list = Rect(name, ui.transform, 2000, 2000, 130, 420);
             for (int i = 1; i <= 3; i++)
             {
                 Button item = Button(i.ToString(), list, 0, 140 * (2 - i), view, method, i);
-                item.gameObject.AddComponent<ToolIconButton>();
+                ToolIconButton icon = item.gameObject.AddComponent<ToolIconButton>();
                 Image("Icon", item.transform, 0, 0, 90, 90).sprite = Resources.Load<Sprite>("Icons/" + name + "/" + i);
+                if (i == 3)
+                {
+                    icon.lockIcon = Image("lock", item.transform, 30, -30, 40, 40).gameObject;
+                }
             }
             list.gameObject.SetActive(false);
             return list;
