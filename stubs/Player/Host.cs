@@ -135,11 +135,23 @@ namespace Player
             return Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
-        // a tap: pointer down on the object, up a little later
-        public static void Click(string path)
+        // where a person can put a finger on the object: it is on the screen and not scaled away
+        static Vector2 TouchPoint(string path)
         {
             GameObject go = Find(path);
             Vector2 at = ScreenPoint(go);
+            if (at.x < 0 || at.x > Screen.width || at.y < 0 || at.y > Screen.height || go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0)
+            {
+                throw new ArgumentException(path + " is not on the screen");
+            }
+            return at;
+        }
+
+        // a tap: pointer down on the object, up a little later
+        public static void Click(string path)
+        {
+            Vector2 at = TouchPoint(path);
+            GameObject go = Find(path);
             Input.SetPointer(at, true, go.transform is RectTransform ? go : null);
             Frames(6);
             Input.SetPointer(at, false);
@@ -149,8 +161,8 @@ namespace Player
         // press on the object, move to a screen point, release
         public static void Drag(string path, float x, float y, float seconds = 1)
         {
+            Vector2 from = TouchPoint(path);
             GameObject go = Find(path);
-            Vector2 from = ScreenPoint(go);
             Vector2 to = new Vector2(x, y);
             int steps = Mathf.Max(2, Mathf.RoundToInt(seconds * 60));
             Input.SetPointer(from, true, go.transform is RectTransform ? go : null);

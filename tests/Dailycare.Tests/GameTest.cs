@@ -27,7 +27,9 @@ namespace Dailycare.Tests
         {
             foreach (string command in commands)
             {
+                int before = lines.Count;
                 Host.Execute(command);
+                Assert.DoesNotContain(lines.Skip(before), l => l.StartsWith("error:") || l.Contains("] exception in"));
             }
         }
 

@@ -65,7 +65,7 @@ namespace Dailycare.Tests
             Play("drag " + Tools + "0/towel 384 640 3");
             Assert.All(DropAlphas(), a => Assert.Equal(0, a));
 
-            Play("drag /Canvas/tools 284 80 0.3", "drag " + Tools + "1/aloe " + At(Face + "spots/spot1"),
+            Play("drag /Canvas/tools 284 80 0.3", "wait 0.5", "drag " + Tools + "1/aloe " + At(Face + "spots/spot1"),
                 "drag " + Tools + "1/teaTree " + At(Face + "spots/spot3"));
             Assert.NotNull(GameObject.Find(Face + "spots/aloe_cream(Clone)"));
             Assert.NotNull(GameObject.Find(Face + "spots/teatree_cream(Clone)"));

@@ -41,7 +41,7 @@ namespace Dailycare.Tests
         public void SoundToggleSavesAndAppliesVolume()
         {
             Start("HomePage");
-            Play("wait 1", "click /Canvas/bottomCenter/btnSound/btnAudio");
+            Play("wait 9", "click /Canvas/bottomCenter/btnSound/btnAudio");
             Assert.Equal(0, PlayerPrefs.GetInt("audio", 1));
             Assert.Equal(0, AudioListener.volume);
             Play("click /Canvas/bottomCenter/btnSound/btnAudio");
@@ -53,7 +53,7 @@ namespace Dailycare.Tests
         public void WebButtonsOpenTheirAddresses()
         {
             Start("HomePage");
-            Play("wait 1", "click /Canvas/bottomCenter/btnWeb", "click /Canvas/btnPrivacy");
+            Play("wait 9", "click /Canvas/bottomCenter/btnWeb", "click /Canvas/btnPrivacy");
             Assert.True(Printed("open URL " + HomeScene.Website));
             Assert.True(Printed("open URL " + HomeScene.Privacy));
         }
