@@ -24,7 +24,7 @@ public class MakeupDressViewController : MonoBehaviour
     {
         if (GameManager.Instance.savedKylie != null)
         {
-            Destroy(kylie.Find("kylie002").gameObject);
+            DestroyImmediate(kylie.Find("kylie002").gameObject);
             GameObject k = Instantiate(GameManager.Instance.savedKylie) as GameObject;
             k.transform.parent = kylie;
             k.name = "kylie002";
