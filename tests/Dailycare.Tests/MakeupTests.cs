@@ -60,7 +60,7 @@ namespace Dailycare.Tests
                 "click " + Bar + "lipstickIcons/icon3", "wait 0.5", Drag("page7/lipstick", 384, 687), "wait 0.4",
                 "click /Canvas/bottom/btnNext", "wait 1", "click " + Pages + "page8/btnHair", "wait 1",
                 "click " + Bar + "hairIcons/icon2", "wait 1");
-            Assert.Equal("2f_1", Get<RenderTexturePainter>("/MakeupView/kylie/face/facepaint/facePainter1").sourceTex.name);
+            Assert.Equal("1f_1", Get<RenderTexturePainter>("/MakeupView/kylie/face/facepaint/facePainter1").sourceTex.name);
             Assert.True(Painted("facepaint/facePainter1") > 0 && Painted("eyelashPainter1") > 0 && Painted("lipstickUpPainter") > 0);
             Assert.Equal("3u", Get<RenderTexturePainter>("/MakeupView/kylie/face/lipstickUpPainter").sourceTex.name);
             Assert.Equal("h_2", Get<SpriteRenderer>("/MakeupView/kylie/face/hair_front").sprite.name);

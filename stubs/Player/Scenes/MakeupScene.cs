@@ -129,19 +129,16 @@ namespace Player
             ui.buttonFinish = Button("btnFinish", right, 60, 300, ui, "OnClickFinish");
         }
 
-        // a list of items: each icon is bound to the method with its item number
+        // a list of items: each icon is bound to the method with its item number; a face-paint icon is also a Toggle, numbered as its place in the list
         static RectTransform Icons(string name, MakeupUIController ui, Component target, string method, bool toggles = false)
         {
             RectTransform bar = Rect(name, ui.transform, 0, 0, 120, 360);
             for (int i = 1; i <= 3; i++)
             {
+                Button icon = Button("icon" + i, bar, 0, 240 - i * 120, target, method, toggles ? i - 1 : i);
                 if (toggles)
                 {
-                    Bind(Image("icon" + i, bar, 0, 240 - i * 120, 120, 120).gameObject.AddComponent<Toggle>().onValueChanged, target, method, i);
-                }
-                else
-                {
-                    Button("icon" + i, bar, 0, 240 - i * 120, target, method, i);
+                    icon.gameObject.AddComponent<Toggle>();
                 }
             }
             bar.gameObject.SetActive(false);
