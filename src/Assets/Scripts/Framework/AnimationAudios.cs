@@ -13,8 +13,7 @@ public class AnimationAudios : MonoBehaviour
         AudioSource source = GetComponent<AudioSource>();
         if (source)
         {
-            source.clip = clips[i];
-            source.Play();
+            source.PlayOneShot(clips[i]);
         }
         else
         {
