@@ -69,7 +69,7 @@ namespace Dailycare.Tests
 
             Assert.Equal(1, Host.Find(Map + "kylie").transform.childCount);
             Assert.NotNull(Get<KylieDressup>(Map + "kylie/kylie0021"));
-            Assert.True(Printed("music Voice/kylie0021_kylie_party_wow"));
+            Assert.True(Printed("sound Voice/kylie0021_kylie_party_wow"));
             Assert.True(Printed("text text: Wow! What a party!"));
         }
 
