@@ -81,6 +81,17 @@ namespace Player
             return button;
         }
 
+        // a strip of tool pages the width of the screen, and the controller that reports its page changes
+        public static PageViewController PageStrip(string name, Transform parent, float y, float height, int pages, string content = "content")
+        {
+            RectTransform strip = Rect(name, parent, 0, y, 768, height);
+            PageView pageView = strip.gameObject.AddComponent<PageView>();
+            pageView.content = Rect(content, strip, 0, 0, 768 * pages, height);
+            PageViewController controller = strip.gameObject.AddComponent<PageViewController>();
+            controller.pageView = pageView;
+            return controller;
+        }
+
         public static void Bind(UnityEventBase evt, UnityEngine.Object target, string method, object argument = null)
         {
             if (argument == null)

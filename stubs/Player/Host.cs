@@ -185,7 +185,7 @@ namespace Player
                 foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
                 {
                     ParameterInfo[] ps = m.GetParameters();
-                    if (m.Name == method && ps.Length == (argument == null ? 0 : 1))
+                    if (m.Name == method && ps.Length == (argument == null ? 0 : 1) && !m.IsSpecialName && m.DeclaringType.Assembly != typeof(MonoBehaviour).Assembly)
                     {
                         object[] values = argument == null ? null : new[] { Convert.ChangeType(argument, ps[0].ParameterType, CultureInfo.InvariantCulture) };
                         m.Invoke(mb, values);

@@ -151,11 +151,9 @@ namespace Player
             ui.bottomToolAnchor = Obj("bottom", canvas, 0, -512);
             Transform bottom = ui.bottomToolAnchor.transform;
             ui.uibar_below = Image("uibar_below", bottom, 0, 80, 768, 160);
-            ui.toolsPageView = Rect("toolsPageView", bottom, 0, 90, 768, 180);
-            PageView pageView = ui.toolsPageView.gameObject.AddComponent<PageView>();
-            ui.pageContent = pageView.content = Rect("content", ui.toolsPageView, 0, 0, 768 * 9, 180);
-            ui.toolPageViewController = ui.toolsPageView.gameObject.AddComponent<PageViewController>();
-            ui.toolPageViewController.pageView = pageView;
+            ui.toolPageViewController = PageStrip("toolsPageView", bottom, 90, 180, 9);
+            ui.toolsPageView = (RectTransform)ui.toolPageViewController.transform;
+            ui.pageContent = ui.toolPageViewController.pageView.content;
             ui.pageViewTouchBlockLayer = Image("touchBlockLayer", bottom, 0, 90, 768, 180).rectTransform;
             ui.nextPageBtn = PageButton("btnNext", bottom, 330, 230, ui, 0);
             ui.prevPageBtn = PageButton("btnPrev", bottom, -330, 230, ui, 0);

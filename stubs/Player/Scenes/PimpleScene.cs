@@ -61,11 +61,9 @@ namespace Player
             PimpleTreatmentPageUIController ui = Obj("PimpleTreatmentUI", canvas).AddComponent<PimpleTreatmentPageUIController>();
             manager.uiController = ui;
             ui.uibar_below = Image("uibar_below", canvas, 0, -432, 768, 160);
-            ui.toolsPageView = Rect("toolsPageView", canvas, 0, -432, 768, 160);
-            PageView pageView = ui.toolsPageView.gameObject.AddComponent<PageView>();
-            ui.pageContent = pageView.content = Rect("pageContent", ui.toolsPageView, 0, 0, 1536, 160);
-            ui.toolPageViewController = ui.toolsPageView.gameObject.AddComponent<PageViewController>();
-            ui.toolPageViewController.pageView = pageView;
+            ui.toolPageViewController = PageStrip("toolsPageView", canvas, -432, 160, 2, "pageContent");
+            ui.toolsPageView = (RectTransform)ui.toolPageViewController.transform;
+            ui.pageContent = ui.toolPageViewController.pageView.content;
 
             Transform page = Rect("page0", ui.pageContent).transform;
             CollisionTriggerTool shower = Tool("shower", page, -150, new Collider2D[0], view, null);

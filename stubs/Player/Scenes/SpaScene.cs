@@ -54,11 +54,9 @@ namespace Player
             SpaPageUIController ui = Obj("SpaUI", canvas).AddComponent<SpaPageUIController>();
             manager.uiController = ui;
             ui.uibar_below = Image("uibar_below", canvas, 0, -432, 768, 160);
-            ui.toolsPageView = Rect("tools", canvas, 0, -432, 768, 160);
-            PageView pageView = ui.toolsPageView.gameObject.AddComponent<PageView>();
-            ui.pageContent = pageView.content = Rect("content", ui.toolsPageView, 0, 0, 768 * 5, 160);
-            ui.toolPageViewController = ui.toolsPageView.gameObject.AddComponent<PageViewController>();
-            ui.toolPageViewController.pageView = pageView;
+            ui.toolPageViewController = PageStrip("tools", canvas, -432, 160, 5);
+            ui.toolsPageView = (RectTransform)ui.toolPageViewController.transform;
+            ui.pageContent = ui.toolPageViewController.pageView.content;
             ui.pageViewTouchBlockLayer = Image("touchBlock", ui.toolsPageView, 0, 0, 768, 160).rectTransform;
             Transform[] pages = new Transform[5];
             for (int i = 0; i < pages.Length; i++)
