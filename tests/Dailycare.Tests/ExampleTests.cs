@@ -184,6 +184,23 @@ namespace Dailycare.Tests
         }
 
         [Fact]
+        public void RestrictedToolStaysInItsDragZone()
+        {
+            Start("ExamplePage");
+            GameObject eraser = Host.Find("/Canvas/eraserTool");
+            Vector2 from = Host.ScreenPoint(eraser);
+            foreach (Vector2 at in new[] { from, from + new Vector2(0, 100), from + new Vector2(0, 200), new Vector2(from.x, 20) })
+            {
+                Input.SetPointer(at, true, eraser);
+                Play("wait 0.1");
+            }
+            Assert.Equal(-3, eraser.transform.position.y, 3);
+            Input.SetPointer(new Vector2(from.x, 20), false);
+            Play("wait 1");
+            Assert.Equal(from, Host.ScreenPoint(eraser));
+        }
+
+        [Fact]
         public void SceneLoadingFadeFadesInLoadsItsSceneAndFadesOut()
         {
             Start("ExamplePage");

@@ -60,6 +60,7 @@ namespace Player
             makeup.penScale = 2;
             EarserTool eraser = UITool<EarserTool>("eraserTool", canvas, 80);
             eraser.painterCanvas = new[] { face };
+            eraser.restrict = true;
             Bind(eraser.onToolStart, face, "SetIsEraser", true);
         }
 
