@@ -88,7 +88,7 @@ namespace Player
                         Tree(args.Length > 1 ? args[1] : null);
                         return;
                     case "prefs":
-                        foreach (KeyValuePair<string, object> pref in PlayerPrefs.all)
+                        foreach (KeyValuePair<string, int> pref in PlayerPrefs.all)
                         {
                             EngineHost.output(pref.Key + " = " + pref.Value);
                         }

@@ -581,11 +581,6 @@ namespace UnityEngine
             s_invokes.Add(new Pending { owner = owner, method = method, time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            s_invokes.RemoveAll(p => p.owner == owner);
-        }
-
         static void RunInvokes()
         {
             foreach (Pending p in s_invokes.ToArray())
@@ -639,7 +634,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.m_activeSelf = source.m_activeSelf;
             if (source.transform is RectTransform)
             {

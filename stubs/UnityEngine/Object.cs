@@ -59,7 +59,6 @@ namespace UnityEngine
         [NonSerialized] internal int m_order;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -86,7 +85,6 @@ namespace UnityEngine
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy { get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); } }
         internal bool isAsset { get { return transform.root.gameObject.m_isAsset; } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -262,8 +260,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
     }
 
     public class Component : Object
@@ -275,7 +271,6 @@ namespace UnityEngine
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
-        public bool CompareTag(string t) { return m_gameObject.tag == t; }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -330,7 +325,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine); }
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { EngineHost.Invoke(this, methodName, time); }
-        public void CancelInvoke() { EngineHost.CancelInvoke(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -13,8 +13,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        ARGB32,
-        RGBA32
+        ARGB32
     }
 
     public enum TextureWrapMode
@@ -77,7 +76,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetVector(string name, Vector4 value) { m_values[name] = value; }
-        public Vector4 GetVector(string name) { object v; return m_values.TryGetValue(name, out v) ? (Vector4)v : new Vector4(0, 0, 0, 0); }
         public void SetTexture(string name, Texture value) { m_values[name] = value; }
         public Texture GetTexture(string name) { object v; return m_values.TryGetValue(name, out v) ? (Texture)v : null; }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get { return EngineHost.frame / 60f; } }
-        public static int frameCount { get { return EngineHost.frame; } }
     }
 
     public enum KeyCode
@@ -90,18 +89,15 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static SortedDictionary<string, object> s_values = new SortedDictionary<string, object>();
+        static SortedDictionary<string, int> s_values = new SortedDictionary<string, int>();
 
-        public static IEnumerable<KeyValuePair<string, object>> all { get { return s_values; } }
+        public static IEnumerable<KeyValuePair<string, int>> all { get { return s_values; } }
         public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static int GetInt(string key, int defaultValue = 0) { object v; return s_values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { object v; return s_values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-        public static void SetString(string key, string value) { Set(key, value); }
+        public static int GetInt(string key, int defaultValue = 0) { int v; return s_values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void Save() { }
         public static void DeleteAll() { s_values.Clear(); }
 
-        static void Set(string key, object value)
+        public static void SetInt(string key, int value)
         {
             s_values[key] = value;
             EngineHost.Log("prefs " + key + " = " + value);
@@ -127,7 +123,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return EngineHost.Components<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+            get { return EngineHost.Components<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
         }
 
         public Color backgroundColor

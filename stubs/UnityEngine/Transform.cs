@@ -17,7 +17,6 @@ namespace UnityEngine
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
         public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public int childCount { get { return m_children.Count; } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
