@@ -81,10 +81,12 @@ namespace Player
             return button;
         }
 
-        // a strip of tool pages the width of the screen, and the controller that reports its page changes
+        // a strip of tool pages the width of the screen, clear but catching swipes, and the controller that reports its page changes
         public static PageViewController PageStrip(string name, Transform parent, float y, float height, int pages, string content = "content")
         {
-            RectTransform strip = Rect(name, parent, 0, y, 768, height);
+            Image image = Image(name, parent, 0, y, 768, height);
+            image.color = new Color(0, 0, 0, 0);
+            RectTransform strip = image.rectTransform;
             PageView pageView = strip.gameObject.AddComponent<PageView>();
             pageView.content = Rect(content, strip, 0, 0, 768 * pages, height);
             PageViewController controller = strip.gameObject.AddComponent<PageViewController>();

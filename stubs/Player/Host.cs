@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Player
@@ -72,10 +73,24 @@ namespace Player
                         Wait(Number(args[1]));
                         return;
                     case "click":
-                        Click(args[1]);
+                        if (IsNumber(args[1]))
+                        {
+                            Click(Point(args, 1), null);
+                        }
+                        else
+                        {
+                            Click(args[1]);
+                        }
                         return;
                     case "drag":
-                        Drag(args[1], Number(args[2]), Number(args[3]), args.Length > 4 ? Number(args[4]) : 1);
+                        if (IsNumber(args[1]))
+                        {
+                            Drag(Point(args, 1), null, Number(args[3]), Number(args[4]), args.Length > 5 ? Number(args[5]) : 1);
+                        }
+                        else
+                        {
+                            Drag(args[1], Number(args[2]), Number(args[3]), args.Length > 4 ? Number(args[4]) : 1);
+                        }
                         return;
                     case "key":
                         Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[1]));
@@ -105,6 +120,17 @@ namespace Player
         static float Number(string s)
         {
             return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        static bool IsNumber(string s)
+        {
+            float value;
+            return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        }
+
+        static Vector2 Point(string[] args, int index)
+        {
+            return new Vector2(Number(args[index]), Number(args[index + 1]));
         }
 
         static void Frames(int count)
@@ -147,12 +173,16 @@ namespace Player
             return at;
         }
 
-        // a tap: pointer down on the object, up a little later
+        // a tap on the object's screen point: pointer down, up a little later
         public static void Click(string path)
         {
-            Vector2 at = TouchPoint(path);
-            GameObject go = Find(path);
-            Input.SetPointer(at, true, go.transform is RectTransform ? go : null);
+            Click(TouchPoint(path), Find(path));
+        }
+
+        public static void Click(Vector2 at, GameObject aimed)
+        {
+            Aim(at, aimed);
+            Input.SetPointer(at, true);
             Frames(6);
             Input.SetPointer(at, false);
             Frames(1);
@@ -161,11 +191,15 @@ namespace Player
         // press on the object, move to a screen point, release
         public static void Drag(string path, float x, float y, float seconds = 1)
         {
-            Vector2 from = TouchPoint(path);
-            GameObject go = Find(path);
+            Drag(TouchPoint(path), Find(path), x, y, seconds);
+        }
+
+        public static void Drag(Vector2 from, GameObject aimed, float x, float y, float seconds = 1)
+        {
             Vector2 to = new Vector2(x, y);
             int steps = Mathf.Max(2, Mathf.RoundToInt(seconds * 60));
-            Input.SetPointer(from, true, go.transform is RectTransform ? go : null);
+            Aim(from, aimed);
+            Input.SetPointer(from, true);
             Frames(1);
             for (int i = 1; i <= steps; i++)
             {
@@ -174,6 +208,26 @@ namespace Player
             }
             Input.SetPointer(to, false);
             Frames(1);
+        }
+
+        // what is on top at the point gets the press: the UI's raycast target, else the top-most collider
+        static void Aim(Vector2 at, GameObject aimed)
+        {
+            GameObject hit = EventSystem.Raycast(at);
+            Collider2D[] hits = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(at));
+            if (hit == null && hits.Length > 0)
+            {
+                hit = hits[0].gameObject;
+            }
+            if (aimed != null && hit != null && !hit.transform.IsChildOf(aimed.transform))
+            {
+                EngineHost.output(string.Format(CultureInfo.InvariantCulture, "tap at ({0:0}, {1:0}) lands on {2}", at.x, at.y, PathOf(hit.transform)));
+            }
+        }
+
+        static string PathOf(Transform t)
+        {
+            return (t.parent == null ? "" : PathOf(t.parent)) + "/" + t.name;
         }
 
         // what a button bound in the editor would call: a public method of one of the object's scripts

@@ -36,14 +36,10 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && s_key == key; }
 
         // the host's pointer and keys for the next frame
-        public static void SetPointer(Vector2 screenPosition, bool pressed, GameObject uiTarget = null)
+        public static void SetPointer(Vector2 screenPosition, bool pressed)
         {
             s_nextPosition = screenPosition;
             s_nextPressed = pressed;
-            if (pressed && !s_pressed)
-            {
-                EventSystems.EventSystem.current.Press(uiTarget);
-            }
         }
 
         public static void PressKey(KeyCode key) { s_nextKey = key; }

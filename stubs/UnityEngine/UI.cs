@@ -1,6 +1,7 @@
-// Stand-in for Unity's UI: UnityEvents, the event system's pointer events, Canvas, CanvasGroup, Graphic, Image, Text, Button and Toggle.
+// Stand-in for Unity's UI: UnityEvents, the event system's pointer events and graphic raycaster, Canvas, CanvasGroup, Graphic, Image, Text, Button, Toggle and VerticalLayoutGroup.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -152,7 +153,6 @@ namespace UnityEngine.EventSystems
         const float DragThreshold = 10;
         const float ClickDistance = 12;
 
-        GameObject m_next;
         GameObject m_target;
         GameObject m_press;
         GameObject m_drag;
@@ -160,14 +160,56 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() { return m_target != null; }
 
-        internal void Press(GameObject target) { m_next = target; }
+        // the graphic raycaster: the top-most raycast target at the point, canvases by sorting order, later siblings and children on top
+        public static GameObject Raycast(Vector2 position)
+        {
+            GameObject top = null;
+            int order = 0;
+            foreach (GameObject root in EngineHost.SceneRoots().OrderBy(SortingOrder).ToArray())
+            {
+                GameObject hit = Hit(root.transform, position);
+                if (hit != null)
+                {
+                    top = hit;
+                    order = SortingOrder(root);
+                }
+            }
+            if (top == null)
+            {
+                return null;
+            }
+            // a sprite drawn over that canvas takes the pointer first
+            Collider2D[] sprites = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(position));
+            Renderer renderer = sprites.Length > 0 ? sprites[0].GetComponent<Renderer>() : null;
+            return renderer != null && renderer.sortingOrder > order ? null : top;
+        }
+
+        static int SortingOrder(GameObject root)
+        {
+            Canvas canvas = root.GetComponent<Canvas>();
+            return canvas ? canvas.sortingOrder : 0;
+        }
+
+        static GameObject Hit(Transform t, Vector2 position)
+        {
+            if (!t.gameObject.activeSelf)
+            {
+                return null;
+            }
+            UI.Graphic graphic = t.GetComponent<UI.Graphic>();
+            GameObject top = graphic != null && graphic.enabled && graphic.raycastTarget && Contains(graphic.rectTransform, position) && Raycastable(t, position) ? t.gameObject : null;
+            foreach (Transform child in t)
+            {
+                top = Hit(child, position) ?? top;
+            }
+            return top;
+        }
 
         internal void Process(Vector2 position, bool down, bool up, bool pressed)
         {
             if (down)
             {
-                m_target = m_next != null && Raycastable(m_next, position) ? m_next : null;
-                m_next = null;
+                m_target = Raycast(position);
                 if (m_target != null)
                 {
                     m_data = new PointerEventData { position = position, pressPosition = position };
@@ -210,14 +252,16 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        static bool Raycastable(GameObject go, Vector2 position)
+        static bool Contains(RectTransform rect, Vector2 position)
         {
-            UI.Graphic graphic = go.GetComponent<UI.Graphic>();
-            if (!go.activeInHierarchy || (graphic != null && !graphic.raycastTarget))
-            {
-                return false;
-            }
-            for (Transform t = go.transform; t != null; t = t.parent)
+            Vector2 local;
+            return rect.lossyScale.x != 0 && rect.lossyScale.y != 0 && RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, position, Camera.main, out local)
+                && Mathf.Abs(local.x) <= rect.sizeDelta.x / 2 && Mathf.Abs(local.y) <= rect.sizeDelta.y / 2;
+        }
+
+        static bool Raycastable(Transform target, Vector2 position)
+        {
+            for (Transform t = target; t != null; t = t.parent)
             {
                 foreach (ICanvasRaycastFilter filter in t.GetComponents<ICanvasRaycastFilter>())
                 {
@@ -239,7 +283,10 @@ namespace UnityEngine
         bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
-    public class Canvas : Behaviour { }
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
 
     public class CanvasGroup : Behaviour, ICanvasRaycastFilter
     {
@@ -372,6 +419,25 @@ namespace UnityEngine.UI
             if (interactable && isActiveAndEnabled)
             {
                 isOn = !isOn;
+            }
+        }
+    }
+
+    // lays its children out from its top, one under another by their height
+    public class VerticalLayoutGroup : MonoBehaviour
+    {
+        void LateUpdate()
+        {
+            RectTransform rect = (RectTransform)transform;
+            float y = rect.sizeDelta.y / 2;
+            foreach (Transform child in transform)
+            {
+                RectTransform item = child as RectTransform;
+                if (item != null && item.gameObject.activeSelf)
+                {
+                    item.anchoredPosition = new Vector2(0, y - item.sizeDelta.y / 2);
+                    y -= item.sizeDelta.y;
+                }
             }
         }
     }

@@ -16,7 +16,7 @@ namespace Dailycare.Tests
         void OpenShop()
         {
             Start("HomePage");
-            Play("wait 1", "call /Canvas/HomePageUI OnClickShop", "wait 1");
+            Play("wait 13", "call /Canvas/HomePageUI OnClickShop", "wait 1");
         }
 
         // what only the billing SDK does: raise its own event
@@ -37,7 +37,8 @@ namespace Dailycare.Tests
             Play("click " + PopUp + "btnFullVersion", "wait 0.5");
             Assert.True(Printed("billing: purchase " + FullVersion + " asked, not paid"));
             Assert.NotNull(GameObject.Find("/BlockLayer(Clone)"));
-            Play("wait 2", "click " + PopUp + "btnAllContent", "click " + PopUp + "btnRestore", "wait 2.5");
+            Assert.Equal("/BlockLayer(Clone)/block", LandsOn("click /Canvas/btnPlay"));
+            Play("wait 2", "click " + PopUp + "btnAllContent", "wait 2.5", "click " + PopUp + "btnRestore", "wait 2.5");
             Assert.True(Printed("billing: purchase " + AllContent + " asked, not paid"));
             Assert.True(Printed("billing: restore asked, no purchases found"));
             Assert.Null(GameObject.Find("/BlockLayer(Clone)"));
@@ -46,6 +47,8 @@ namespace Dailycare.Tests
             Assert.False(Printed("already purchased"));
             Play("click " + PopUp + "btnClose", "wait 1");
             Assert.Null(GameObject.Find("/Canvas/IapPopUp(Clone)"));
+            Play("click /Canvas/btnPlay", "wait 2");
+            Assert.Equal("StoryPage", Scene);
         }
 
         [Fact]
@@ -109,7 +112,7 @@ namespace Dailycare.Tests
         {
             Start("ExamplePage");
             GameObject button = Host.Find("/Canvas/btnCamera");
-            Input.SetPointer(Host.ScreenPoint(button), true, button);
+            Input.SetPointer(Host.ScreenPoint(button), true);
             Play("wait 0.3");
             Assert.Equal(1.1f, button.transform.localScale.x, 3);
             Input.SetPointer(Host.ScreenPoint(button), false);
@@ -191,7 +194,7 @@ namespace Dailycare.Tests
             Vector2 from = Host.ScreenPoint(eraser);
             foreach (Vector2 at in new[] { from, from + new Vector2(0, 100), from + new Vector2(0, 200), new Vector2(from.x, 20) })
             {
-                Input.SetPointer(at, true, eraser);
+                Input.SetPointer(at, true);
                 Play("wait 0.1");
             }
             Assert.Equal(-3, eraser.transform.position.y, 3);

@@ -29,8 +29,18 @@ namespace Dailycare.Tests
             {
                 int before = lines.Count;
                 Host.Execute(command);
-                Assert.DoesNotContain(lines.Skip(before), l => l.StartsWith("error:") || l.Contains("] exception in"));
+                Assert.DoesNotContain(lines.Skip(before), l => l.StartsWith("error:") || l.Contains("] exception in") || l.StartsWith("tap at"));
             }
+        }
+
+        // a tap that something on top catches: the object it lands on
+        protected string LandsOn(string command)
+        {
+            int before = lines.Count;
+            Host.Execute(command);
+            string landed = lines.Skip(before).FirstOrDefault(l => l.StartsWith("tap at"));
+            Assert.NotNull(landed);
+            return landed.Substring(landed.IndexOf("lands on ") + 9);
         }
 
         protected bool Printed(string text)

@@ -66,8 +66,10 @@ namespace Dailycare.Tests
             Assert.Equal("h_2", Get<SpriteRenderer>("/MakeupView/kylie/face/hair_front").sprite.name);
 
             Play("click /Canvas/right/btnFinish", "wait 2", "click " + Bar + "dressupIcons/Item", "wait 0.5");
+            Vector2 shoe = Host.ScreenPoint(Host.Find(Bar + "dressupIcons").transform.GetChild(1).gameObject);
+            Play(System.FormattableString.Invariant($"click {shoe.x} {shoe.y}"), "wait 0.5");
             KylieDressup dressed = Get<KylieDressup>("/MakeupDressView/kylie/kylie002");
-            Assert.True(dressed.clothTop.enabled);
+            Assert.True(dressed.clothTop.enabled && dressed.shoeL.enabled);
             Assert.Equal(2, Host.Find(Bar + "dressupIcons").transform.childCount);
             Assert.False(Printed("no new clothes"));
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -63,10 +64,13 @@ namespace Dailycare.Tests
             Play("wait 0.1");
             BasePageManager.sharedData["LevelComplete"] = true;
             Revisit();
+            Play("wait 1");
+            Assert.Equal("/Canvas/RateUsPopUp(Clone)/mask", LandsOn("click /MapView/menus/1"));
             Play("wait 1", "click /Canvas/RateUsPopUp(Clone)/container/btnRate");
             Assert.True(Printed("rate us: store page asked"));
             Play("click /Canvas/RateUsPopUp(Clone)/container/btnClose", "wait 1");
             Assert.Null(GameObject.Find("/Canvas/RateUsPopUp(Clone)"));
+            Assert.Null(Loading.current);
             BasePageManager.sharedData["LevelComplete"] = true;
             Revisit();
             Play("wait 1");
@@ -78,10 +82,14 @@ namespace Dailycare.Tests
         {
             const string Alert = "/Canvas/BackMapAlertPop(Clone)";
             Start("PimpleTreatmentPage");
-            Play("wait 1", "click /Canvas/MapButton/btnMap", "wait 1", "click " + Alert + "/container/btnNo", "wait 3");
+            Play("wait 8", "click /Canvas/MapButton/btnMap", "wait 1", "click " + Alert + "/container/btnNo", "wait 3");
             Assert.Null(GameObject.Find(Alert));
             Assert.Equal("PimpleTreatmentPage", Scene);
-            Play("click /Canvas/MapButton/btnMap", "wait 1", "click " + Alert + "/container/btnYes", "wait 3");
+            Play("click /Canvas/MapButton/btnMap", "wait 1");
+            Assert.Equal(Alert + "/mask", LandsOn("click /Canvas/MapButton/btnMap"));
+            Play("wait 1");
+            Assert.Single(Host.Find("/Canvas").GetComponentsInChildren<BackMapAlertPopController>());
+            Play("click " + Alert + "/container/btnYes", "wait 3");
             Assert.Equal("MapPage", Scene);
         }
     }

@@ -13,7 +13,7 @@ namespace Dailycare.Tests
         public void PartyTalksTakesPhotosAndFinishesOnTheMapWithRateUs()
         {
             Start("PartyPage");
-            Play("wait 20", "click /Canvas/right/btnNext", "wait 14", "click /Canvas/right/btnNext", "wait 30");
+            Play("wait 20", "click /Canvas/right/btnNext", "wait 15", "click /Canvas/right/btnNext", "wait 30");
             string[] voices = lines.Where(l => l.Contains("Voice/")).Select(l => l.Substring(l.IndexOf("Voice/") + 6)).ToArray();
             Assert.Equal(new[] { "kylie0021_kylie_party_wow", "kylie0021_kylie_party_c1_wownicki", "nicki_14.You too",
                 "nicki_15.Hey,make", "kylie0021_kylie_party_c1_ohyes", "kylie0021_kylie_party_c2_hijanny", "janne_haha",
@@ -24,7 +24,7 @@ namespace Dailycare.Tests
 
             Play("click /Canvas/left/btnPrev", "wait 9.5");
             Assert.NotNull(GameObject.Find(Map + "clickTip(Clone)"));
-            Play("click " + Map + "Janny", "wait 6");
+            Play("click " + Map + "Janny", "wait 8");
             Assert.Equal(2, Count("anim Janny: janne_haha"));
             Assert.Equal(4, Count("sound UI/button_camera"));
 

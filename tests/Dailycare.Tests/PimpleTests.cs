@@ -40,7 +40,7 @@ namespace Dailycare.Tests
             Assert.Equal(0, Get<RectTransform>("/Canvas/toolsPageView").anchoredPosition.x);
             Assert.Null(GameObject.Find("/PimpleTreatmentDialog"));
 
-            Input.SetPointer(Host.ScreenPoint(Host.Find(Tools + "page0/shower")), true, Host.Find(Tools + "page0/shower"));
+            Input.SetPointer(Host.ScreenPoint(Host.Find(Tools + "page0/shower")), true);
             Play("wait 0.1");
             Input.SetPointer(new Vector2(384, 600), true);
             Play("wait 3");

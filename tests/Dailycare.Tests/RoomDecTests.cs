@@ -76,7 +76,7 @@ namespace Dailycare.Tests
             Play("click /Canvas/right/btnNext", "wait 1.5", "click /Canvas/right/btnNext", "wait 1.5", "click /Canvas/right/btnFinish", "wait 9");
             Assert.True(PartyChoices().All(i => i == -1));
 
-            Play("click /MapView/menus/4", "wait 3", "click /Canvas/MapButton/btnMap", "wait 1",
+            Play("click /MapView/menus/4", "wait 20", "click /Canvas/MapButton/btnMap", "wait 1",
                 "click /Canvas/BackMapAlertPop(Clone)/container/btnYes", "wait 3");
             Assert.Equal("MapPage", Scene);
             Assert.True(Get<Collider2D>("/MapView/menus/5").enabled);

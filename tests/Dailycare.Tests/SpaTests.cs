@@ -106,7 +106,8 @@ namespace Dailycare.Tests
             OpenJuiceMiniGame();
             Collider2D lid = Get<Collider2D>(Game + "juicerBowl/juicerLid");
             Vector3 lidAt = lid.transform.position;
-            Play("drag " + Game + "juicerBowl/juicerLid " + At(Game + "juicerBowl/juicerTop"), "wait 0.5");
+            Assert.Equal("/Canvas/mask", LandsOn("drag " + Game + "juicerBowl/juicerLid " + At(Game + "juicerBowl/juicerTop")));
+            Play("wait 0.5");
             Assert.Equal(lidAt, lid.transform.position);
             Assert.False(lid.enabled);
 
@@ -120,6 +121,9 @@ namespace Dailycare.Tests
         public void ClosedMiniGameLeavesAnEmptyCupThatDoesNothingAtTheMouth()
         {
             OpenJuiceMiniGame();
+            Assert.Equal("/Canvas/mask", LandsOn("click " + Tools + "3/juicer"));
+            Play("wait 1.5");
+            Assert.Single(Host.Find("/SpaView").GetComponentsInChildren<JuiceMiniGameController>());
             Play("click " + Game + "btnClose", "wait 1.5");
             Assert.Null(GameObject.Find("/SpaView/JuiceMiniGame(Clone)"));
             Assert.Null(GameObject.Find("/Canvas/mask"));

@@ -121,6 +121,7 @@ namespace Player
             ui.facePaintingIcons = Icons("facePaintingIcons", ui, ui, "ChangeFacePaintTool", true);
             ui.hairIcons = Icons("hairIcons", ui, view, "ChangeHair");
             ui.dressupIcons = Rect("dressupIcons", ui.transform, 0, 0, 120, 0);
+            ui.dressupIcons.gameObject.AddComponent<VerticalLayoutGroup>();
             ui.dressupIcons.gameObject.SetActive(false);
 
             ui.progressBar = Rect("progressBar", top, 0, 100, 400, 40).gameObject.AddComponent<ProgressBar>();
@@ -188,8 +189,9 @@ namespace Player
                 tool.tool_default_Image = Image("Pen", pen, 0, 0, 40, 100);
                 tool.gameObject.AddComponent<UGUIDrag>().dragTarget = pen;
             }
-            Transform palette = Image("palette", bowls, 0, 0, 700, 160).transform;
-            foreach (Transform t in new[] { bowl.transform, ui.facePaintTools[0].transform, ui.facePaintTools[1].transform, ui.facePaintTools[2].transform, palette })
+            Image palette = Image("palette", bowls, 0, 0, 700, 160);
+            palette.raycastTarget = false;
+            foreach (Transform t in new[] { bowl.transform, ui.facePaintTools[0].transform, ui.facePaintTools[1].transform, ui.facePaintTools[2].transform, palette.transform })
             {
                 t.localScale = Vector3.zero;
             }

@@ -24,6 +24,7 @@ namespace Player
         static GameObject LoadingScreen()
         {
             RectTransform root = Canvas("Loading", "Untagged");
+            root.GetComponent<Canvas>().sortingOrder = 10;
             Image("mask", root, 0, 0, 768, 1024);
             Loading loading = root.gameObject.AddComponent<Loading>();
             loading.group = root.gameObject.AddComponent<CanvasGroup>();

@@ -79,16 +79,16 @@ namespace Player
             return sr;
         }
 
-        // an icon list parked under the UI controller: items 1..3 for each method (named b<method>_<index> when the list has several methods)
+        // an icon list parked under the UI controller: items 1..3 for each method, a column a method (named b<method>_<index> when the list has several methods)
         static RectTransform Icons(string name, RoomDecUIController ui, RoomDecViewController view, params string[] methods)
         {
-            RectTransform list = Rect(name, ui.transform, 2000, 2000, 100, methods.Length * 330);
+            RectTransform list = Rect(name, ui.transform, 2000, 2000, methods.Length * 110, 330);
             for (int m = 0; m < methods.Length; m++)
             {
                 for (int i = 1; i <= 3; i++)
                 {
                     string item = methods.Length > 1 ? "b" + (m + 1) + "_" + i : i.ToString();
-                    Button(item, list, 0, list.sizeDelta.y / 2 - 55 - (m * 3 + i - 1) * 110, view, methods[m], i).gameObject.AddComponent<ToolIconButton>();
+                    Button(item, list, m * 110, 220 - i * 110, view, methods[m], i).gameObject.AddComponent<ToolIconButton>();
                 }
             }
             list.gameObject.SetActive(false);

@@ -148,11 +148,12 @@ namespace Player
         static Image Hand(string name, Transform canvas)
         {
             Image hand = Image(name, canvas, 0, 0, 120, 120);
+            hand.raycastTarget = false;
             hand.gameObject.SetActive(false);
             return hand;
         }
 
-        // the world-space pop-up: fruits to drag into the juicer, its lid, start button and bowl, the cup to pour into
+        // the world-space pop-up, drawn over the page's UI: fruits to drag into the juicer, its lid, start button and bowl, the cup to pour into
         static GameObject JuiceMiniGame()
         {
             GameObject root = Obj("JuiceMiniGame", null, 0, 0.5f, -5);
@@ -192,6 +193,10 @@ namespace Player
 
             game.completeParticle = Particle("completeParticle", root.transform);
             game.closeBtn = Box(Sprite("btnClose", root.transform, 3.2f, 4).gameObject);
+            foreach (SpriteRenderer sprite in root.GetComponentsInChildren<SpriteRenderer>(true))
+            {
+                sprite.sortingOrder = 1;
+            }
             return root;
         }
 
