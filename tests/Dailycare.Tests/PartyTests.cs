@@ -40,7 +40,7 @@ namespace Dailycare.Tests
         {
             Start("PartyPage");
             GameManager party = GameManager.Instance;
-            party.soundIndex = 2;
+            party.soundIndex = 3;
             party.balloon1Index = 1;
             party.balloon2Index = 2;
             party.lightingIndex = 3;
@@ -53,8 +53,8 @@ namespace Dailycare.Tests
             Play("wait 4");
 
             Assert.Same(Art("stage_n.png"), Shown("stage"));
-            Assert.Same(Art("sounds/s_top_2.png"), Shown("soundsTopR"));
-            Assert.Same(Art("sounds/s_bottom_2.png"), Shown("soundsBottomL"));
+            Assert.Same(Art("sounds/s_top_3.png"), Shown("soundsTopR"));
+            Assert.Same(Art("sounds/s_bottom_3.png"), Shown("soundsBottomL"));
             Assert.Same(Art("balloon/b_1_a.png"), Shown("balloon1"));
             Assert.Same(Art("balloon/b_1_b.png"), Shown("balloon2"));
             Assert.Same(Art("balloon/b_2_a.png"), Shown("balloon3"));

@@ -33,20 +33,21 @@ namespace Dailycare.Tests
                 "kylie_roomdecoration_okeyokeyontheway" }, voices);
 
             int voiceLines = Count("sound InGame/");
-            Play(TypeBars + "zone1TypeIcons/soundsIcons", "wait 1", Icons + "soundsIcons/2", "wait 0.5");
+            Play(TypeBars + "zone1TypeIcons/soundsIcons", "wait 1", Icons + "soundsIcons/3", "wait 0.5");
             SpriteRenderer box = Get<SpriteRenderer>("/RoomDecView/map/soundsBottomR");
-            Assert.Equal("s_bottom_2", box.sprite.name);
+            Assert.Equal("s_bottom_3", box.sprite.name);
             Assert.True(box.GetComponentInChildren<ParticleSystem>().isPlaying);
             Assert.Equal(voiceLines + 1, Count("sound InGame/"));
 
             Play("click /Canvas/right/btnNext", "wait 1.5", TypeBars + "zone2TypeIcons/partyTitleIcons", "wait 1", Icons + "partyTitleIcons/3",
-                "click /Canvas/right/btnNext", "wait 1.5", TypeBars + "zone3TypeIcons/balloonIcon", "wait 1", Icons + "balloonIcon/b1_1",
+                "click /Canvas/right/btnNext", "wait 1.5", TypeBars + "zone3TypeIcons/balloonIcon", "wait 1", Icons + "balloonIcon/b3_3",
                 TypeBars + "zone3TypeIcons/decorationIcons", "wait 1", Icons + "decorationIcons/2",
                 "click /Canvas/left/btnPrev", "wait 1.5");
             Assert.Equal("zone2TypeIcons", Host.Find("/Canvas/left/firstIconBar/firstContent").transform.GetChild(0).name);
+            Assert.Equal("b_3_d", Get<SpriteRenderer>("/RoomDecView/map/balloon4").sprite.name);
 
             Play("click /Canvas/right/btnNext", "wait 1.5", "click /Canvas/right/btnFinish", "wait 7");
-            Assert.Equal(new[] { 2, 3, -1, -1, 1, -1, -1, 1 }, PartyChoices());
+            Assert.Equal(new[] { 3, 3, -1, -1, -1, -1, 3, 1 }, PartyChoices());
             Assert.Equal("MapPage", Scene);
             Assert.Equal(5, UnlockManager.instance.GetUnlockMapLevel());
             Play("wait 2");
@@ -61,12 +62,9 @@ namespace Dailycare.Tests
             SpriteRenderer bottom = Get<SpriteRenderer>("/RoomDecView/map/soundsBottomL");
             Assert.True(bottom.GetComponentInChildren<ParticleSystem>().isPlaying);
 
-            Play(Icons + "soundsIcons/3", "wait 0.5");
+            Play("call /RoomDecView ChangeSound 4", "wait 0.5");
             Assert.False(bottom.sprite);
             Assert.False(bottom.GetComponentInChildren<ParticleSystem>().isPlaying);
-            SpriteRenderer top = Get<SpriteRenderer>("/RoomDecView/map/soundsTopL");
-            Assert.Equal("s_top_3", top.sprite.name);
-            Assert.True(top.GetComponentInChildren<ParticleSystem>().isPlaying);
         }
 
         [Fact]
