@@ -72,7 +72,7 @@ namespace Dailycare.Tests
             Start("ShoppingPage");
             Play("wait 1");
             Transform popUp = UnityEngine.Object.Instantiate(Resources.Load<Transform>("IapPopUp"));
-            popUp.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+            popUp.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform, false);
             Play("wait 1");
             ToolIconButton[] icons = Host.Find("/Canvas").GetComponentsInChildren<ToolIconButton>(true);
             GameObject[] locks = icons.Where(icon => icon.lockIcon != null).Select(icon => icon.lockIcon).ToArray();
@@ -80,6 +80,9 @@ namespace Dailycare.Tests
             Report("OnPurchaseSuccessEvent", AllContent);
             Play("wait 0.1");
             Assert.All(locks, l => Assert.True(l == null));
+            Play("wait 2", "click /Canvas/IapPopUp(Clone)/container/btnClose", "wait 20", "click /Canvas/bottom/dressBar/btnSkirt", "wait 1",
+                "click /Canvas/left/toolIconBar/content/clothSkirtIcons/3", "wait 0.1");
+            Assert.Equal("o_3", Get<KylieDressup>("/ShoppingView/map/kylie/kylie002").clothBody.sprite.name);
         }
 
         [Fact]
@@ -100,7 +103,7 @@ namespace Dailycare.Tests
         {
             Start("ExamplePage");
             Play("wait 1", "click /Canvas/locked/lockBtn", "wait 1");
-            Assert.True(Printed("no video available"));
+            Assert.True(Printed("video alert for PartyPage: no video available"));
             Assert.NotNull(GameObject.Find("/Canvas/AndroidVideoAlert(Clone)"));
             Play("click /Canvas/AndroidVideoAlert(Clone)/btnClose", "wait 2");
             Assert.NotNull(GameObject.Find("/Canvas/locked"));
@@ -144,6 +147,10 @@ namespace Dailycare.Tests
         public void FoamIsAddedToItsRateThenCleanedOnlyWhenAllIsGone()
         {
             Start("ExamplePage");
+            Vector3 spongeAt = Host.Find("/sponge").transform.position;
+            Play("drag /sponge 204 612", "wait 0.5");
+            Assert.Equal(spongeAt, Host.Find("/sponge").transform.position);
+            Assert.NotNull(Get<Collider2D>("/sponge"));
             Play("drag /foamTool 204 612", "wait 0.5");
             Assert.True(Get<SpriteDrag>("/foamTool").canDrag);
             Play("drag /foamTool 144 612", "wait 0.5", "drag /foamTool 264 612", "wait 0.5");

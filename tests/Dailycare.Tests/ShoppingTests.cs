@@ -34,8 +34,11 @@ namespace Dailycare.Tests
             Assert.True(view.topParticle.isPlaying && view.bottomParticle.isPlaying);
             Assert.Equal(2, lines.Count(l => l.Contains("sound InGame/") && !l.Contains("Let_me_see")));
 
+            string dressed = Look();
             Pick("dressBar/btnSkirt", "clothSkirtIcons", 3);
-            Assert.Equal("o_3", kylie.clothBody.sprite.name);
+            Assert.Equal(dressed, Look());
+            Pick("dressBar/btnSkirt", "clothSkirtIcons", 2);
+            Assert.Equal("o_2", kylie.clothBody.sprite.name);
             Assert.False(kylie.clothTop.gameObject.activeSelf || kylie.clothBottom.gameObject.activeSelf);
             Pick("dressBar/btnTop", "clothTopIcons", 2);
             Assert.True(kylie.clothTop.gameObject.activeSelf && kylie.clothBottom.gameObject.activeSelf);
@@ -44,7 +47,7 @@ namespace Dailycare.Tests
             Play(Next, "wait 9");
             Pick("jewelryBar/btnHeadwear", "headwearIcons", 2);
             Pick("jewelryBar/btnHandwear", "handwearIcons", 1);
-            Pick("jewelryBar/btnNecklace", "necklaceIcons", 3);
+            Pick("jewelryBar/btnNecklace", "necklaceIcons", 2);
             Play(Next, "wait 9");
             Pick("shoesBar/btnShoe", "shoesIcons", 2);
             Assert.Equal("shoe_2", kylie.shoeR.sprite.name);
@@ -61,7 +64,7 @@ namespace Dailycare.Tests
             Assert.Equal(4, PlayerPrefs.GetInt("MapLevel", 1));
             Assert.True(Get<BoxCollider2D>("/MapView/menus/4").enabled);
             GameManager game = GameManager.Instance;
-            Assert.Equal(new[] { "clothTopIcons/2", "clothBottomIcons/2", "headwearIcons/2", "handwearIcons/1", "necklaceIcons/3", "shoesIcons/2" }.Select(n => "Icons/" + n),
+            Assert.Equal(new[] { "clothTopIcons/2", "clothBottomIcons/2", "headwearIcons/2", "handwearIcons/1", "necklaceIcons/2", "shoesIcons/2" }.Select(n => "Icons/" + n),
                 new[] { game.clothTopIcon, game.clothBottomIcon, game.headwearIcon, game.handwearIcon, game.necklaceIcon, game.shoeIcon }.Select(s => s.name));
             Assert.Null(game.clothSkirtIcon);
             Assert.Equal("t_2", game.savedKylie.GetComponent<KylieDressup>().clothTop.sprite.name);
@@ -74,14 +77,14 @@ namespace Dailycare.Tests
             Play("wait 21");
             Pick("dressBar/btnTop", "clothTopIcons", 1);
             Pick("dressBar/btnBottom", "clothBottomIcons", 2);
-            Pick("dressBar/btnSkirt", "clothSkirtIcons", 3);
+            Pick("dressBar/btnSkirt", "clothSkirtIcons", 2);
             Play(Next, "wait 9", Next, "wait 9");
             Pick("shoesBar/btnShoe", "shoesIcons", 1);
-            Pick("shoesBar/btnShoe", "shoesIcons", 3);
+            Pick("shoesBar/btnShoe", "shoesIcons", 2);
             Play("click /Canvas/right/btnFinish", "wait 1");
             GameManager game = GameManager.Instance;
-            Assert.Equal("Icons/clothSkirtIcons/3", game.clothSkirtIcon.name);
-            Assert.Equal("Icons/shoesIcons/3", game.shoeIcon.name);
+            Assert.Equal("Icons/clothSkirtIcons/2", game.clothSkirtIcon.name);
+            Assert.Equal("Icons/shoesIcons/2", game.shoeIcon.name);
             Assert.Null(game.clothTopIcon);
             Assert.Null(game.clothBottomIcon);
             Assert.Null(game.headwearIcon);

@@ -20,6 +20,7 @@ namespace Player
             Image mask = Image("locked", canvas, -250, 420, 200, 160);
             ScenLockedController locked = mask.gameObject.AddComponent<ScenLockedController>();
             locked.mask = mask;
+            locked.unlockId = "PartyPage";
             locked.lockBtn = Button("lockBtn", mask.transform, 0, 0, locked, "OnClickLock").transform;
 
             Button camera = Button("btnCamera", canvas, 0, 420, null, null);
@@ -47,6 +48,9 @@ namespace Player
             SpriteFoamCleanTool clean = SpriteTool<SpriteFoamCleanTool>("sponge", -1.6f);
             clean.foamTool = foam;
             clean.maxY = 5;
+            SpriteDrag sponge = clean.GetComponent<SpriteDrag>();
+            sponge.canDrag = false;
+            foam.onComplete = () => sponge.canDrag = true;
             SpriteScribbleTool scribble = SpriteTool<SpriteScribbleTool>("scribbleTool", 2.8f);
             RenderTexturePainter stain = Painter("stain", board.transform, 1.8f, 0, 150, 2);
             stain.isAutoInit = true;

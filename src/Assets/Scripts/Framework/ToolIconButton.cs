@@ -1,8 +1,14 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class ToolIconButton : MonoBehaviour
 {
     public GameObject lockIcon;
+
+    void Awake()
+    {
+        SetInteractable(!lockIcon);
+    }
 
     public void Unlock()
     {
@@ -10,6 +16,16 @@ public class ToolIconButton : MonoBehaviour
         {
             Destroy(lockIcon);
             lockIcon = null;
+        }
+        SetInteractable(true);
+    }
+
+    void SetInteractable(bool interactable)
+    {
+        Selectable selectable = GetComponent<Selectable>();
+        if (selectable)
+        {
+            selectable.interactable = interactable;
         }
     }
 }
