@@ -238,7 +238,7 @@ namespace UnityEngine
         public override bool OverlapPoint(Vector2 point)
         {
             Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            return Mathf.Abs(local.x - offset.x) <= size.x / 2 && Mathf.Abs(local.y - offset.y) <= size.y / 2;
+            return transform.lossyScale.x != 0 && transform.lossyScale.y != 0 && Mathf.Abs(local.x - offset.x) <= size.x / 2 && Mathf.Abs(local.y - offset.y) <= size.y / 2;
         }
     }
 
