@@ -288,6 +288,10 @@ namespace Player
                 {
                     line.AppendFormat(CultureInfo.InvariantCulture, "(a {0:0.00})", color.Value.a);
                 }
+                if (c is Image && ((Image)c).type == Image.Type.Filled)
+                {
+                    line.AppendFormat(CultureInfo.InvariantCulture, "(fill {0:0.00})", ((Image)c).fillAmount);
+                }
                 if (c is Text)
                 {
                     line.Append(" \"").Append(((Text)c).text).Append('"');

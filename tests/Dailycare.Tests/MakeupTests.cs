@@ -25,6 +25,20 @@ namespace Dailycare.Tests
             return Get<RenderTexturePainter>("/MakeupView/kylie/face/" + painter).coverage;
         }
 
+        // a tool pressed, brought over the face and rubbed there
+        void Rub(string tool)
+        {
+            Input.SetPointer(Host.ScreenPoint(Host.Find(Pages + tool)), true);
+            Play("wait 0.1");
+            for (int i = 0; i < 220; i++)
+            {
+                Input.SetPointer(new Vector2(374 + i % 2 * 20, 742), true);
+                Play("wait 0.01");
+            }
+            Input.SetPointer(new Vector2(384, 742), false);
+            Play("wait 1");
+        }
+
         void StartOnPage(int page)
         {
             Start("MakeupPage");
@@ -47,16 +61,26 @@ namespace Dailycare.Tests
             Assert.True(Printed("sound InGame/Goodjob"));
             Assert.Equal(1, Page);
             Play(Drag("page1/foundationBrush", 344, 732), "wait 0.4", Drag("page1/foundationBrush", 384, 732), "wait 0.4",
-                Drag("page1/foundationBrush", 424, 732), "wait 1", "click " + Pages + "page2/btnGoOn", "wait 1",
-                Drag("page3/highLightBrush", 364, 762), "wait 0.4", Drag("page3/highLightBrush", 404, 762), "wait 1");
-            Assert.Equal(2, Count("sound UI/congratulations"));
+                Drag("page1/foundationBrush", 424, 732), "wait 1");
+            Rub("page2/foundationFadeBrush");
+            Play(Drag("page3/highLightBrush", 364, 762), "wait 0.4", Drag("page3/highLightBrush", 404, 762), "wait 1");
             Assert.Equal(4, Page);
+            Rub("page4/highLightFadeBrush");
+            Assert.Equal(4, Count("sound UI/congratulations"));
+            Assert.True(Get<SpriteRenderer>("/MakeupView/kylie/face/highLight").color.a >= 1);
+            Assert.Equal(5, Page);
+            Play("wait 2");
+            Assert.Equal(100, Get<RectTransform>("/Canvas/top/progressBar").anchoredPosition.y);
 
-            Play("click " + Pages + "page4/btnGoOn", "wait 1", "click " + Pages + "page5/bowls/bowl", "wait 1",
+            Play("click " + Pages + "page5/bowls/bowl", "wait 1",
                 "click " + Bar + "facePaintingIcons/icon2", "wait 1", Drag("page5/bowls/paint1", 384, 732), "wait 0.4",
                 "click /Canvas/bottom/btnNext", "wait 1", "click " + Pages + "page6/eyelashBrush1", "wait 1",
-                "click " + Bar + "eyelash1Icons/icon2", "wait 0.5", Drag("page6/eyelashBrush1", 384, 752), "wait 0.4",
-                "click /Canvas/bottom/btnNext", "wait 1", "click " + Pages + "page7/lipstick", "wait 1",
+                "click " + Bar + "eyelash1Icons/icon2", "wait 0.5");
+            RenderTexturePainter eyelash = Get<RenderTexturePainter>("/MakeupView/kylie/face/eyelashPainter1");
+            Texture2D chosen = eyelash.sourceTex;
+            Play(Drag("page6/eyelashBrush1", 384, 752), "wait 0.4", Drag("page6/eyelashBrush1", 364, 752), "wait 0.4");
+            Assert.Same(chosen, eyelash.sourceTex);
+            Play("click /Canvas/bottom/btnNext", "wait 1", "click " + Pages + "page7/lipstick", "wait 1",
                 "click " + Bar + "lipstickIcons/icon3", "wait 0.5", Drag("page7/lipstick", 384, 687), "wait 0.4",
                 "click /Canvas/bottom/btnNext", "wait 1", "click " + Pages + "page8/btnHair", "wait 1",
                 "click " + Bar + "hairIcons/icon2", "wait 1");
@@ -87,6 +111,7 @@ namespace Dailycare.Tests
         public void FoundationCompletesOnlyAtTheCheckersRate()
         {
             StartOnPage(1);
+            Assert.Equal(0, Get<Image>("/Canvas/top/progressBar/bar").fillAmount);
             Play(Drag("page1/foundationBrush", 344, 732), "wait 0.4", Drag("page1/foundationBrush", 384, 732), "wait 0.4");
             Assert.Equal(1, Page);
             Assert.False(Printed("congratulations"));
@@ -96,8 +121,14 @@ namespace Dailycare.Tests
             Assert.True(Printed("congratulations"));
             Assert.True(Get<ParticleSystem>("/Canvas/top/progressBar/particle").isPlaying);
             Assert.Equal(1, Get<Image>("/Canvas/top/progressBar/bar").fillAmount);
+            Assert.Equal(1, Painted("foundationPainter"));
             Play("wait 1");
             Assert.Equal(2, Page);
+
+            Rub("page2/foundationFadeBrush");
+            Assert.True(Get<SpriteRenderer>("/MakeupView/kylie/face/foundation").color.a >= 1);
+            Assert.Null(GameObject.Find("/MakeupView/kylie/face/foundationPainter"));
+            Assert.Equal(3, Page);
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace Player
             MakeupViewController view = Obj("MakeupView").AddComponent<MakeupViewController>();
             view.kylieScaleTransform = Sprite("kylie", view.transform).transform;
             Transform face = Obj("face", view.kylieScaleTransform, 0, 2.2f).transform;
+            Box(Obj("faceZone", face, 0, 0.1f), 1.4f, 1);
             Transform pimples = Obj("pimples", face).transform;
             float[] spots = { -0.5f, -0.2f, 0.5f, -0.2f, -0.3f, 0.4f, 0.3f, 0.4f };
             for (int i = 0; i < 4; i++)
@@ -108,9 +109,9 @@ namespace Player
         // the icon bar, its icon lists, the progress bar and the finish button
         static void Bars(MakeupUIController ui, MakeupViewController view, Transform left, Transform right, Transform top)
         {
-            ui.toolIconBar = Image("toolIconBar", left, -160, 0, 130, 700).rectTransform;
+            ui.toolIconBar = Image("toolIconBar", left, -160, 0, 130, 940).rectTransform;
             ui.content = Rect("content", ui.toolIconBar, 0, 0, 120, 600);
-            ui.toolBarBtnBack = Button("btnBack", ui.toolIconBar, 0, 330, ui, "HideToolBar").gameObject;
+            ui.toolBarBtnBack = Button("btnBack", ui.toolIconBar, 0, 420, ui, "HideToolBar").gameObject;
             ui.toolIconBar.gameObject.SetActive(false);
 
             ui.eyelash1Icons = Icons("eyelash1Icons", ui, ui, "ChangeEyelash1Bursh");
@@ -126,6 +127,7 @@ namespace Player
 
             ui.progressBar = Rect("progressBar", top, 0, 100, 400, 40).gameObject.AddComponent<ProgressBar>();
             ui.progressBar.bar = Image("bar", ui.progressBar.transform, 0, 0, 400, 40);
+            ui.progressBar.bar.fillAmount = 0;
             Particle("particle", ui.progressBar.transform);
             ui.buttonFinish = Button("btnFinish", right, 60, 300, ui, "OnClickFinish");
         }
@@ -171,10 +173,11 @@ namespace Player
             cotton.dragDestroyTip = Image("tip", cotton.transform, 0, 80).gameObject;
             cotton.dragDestroyTip.SetActive(false);
 
+            Collider2D faceZone = view.transform.Find("kylie/face/faceZone").GetComponent<Collider2D>();
             Brush(ui, view, "foundationBrush", pages[1], view.foundationPainter, "Makeup/Foundation.png", "OnFoundationToolWorking", "OnFoundationToolComplete");
-            PageButton("btnGoOn", pages[2], 0, 0, ui, 3);
+            FadeBrush(view, "foundationFadeBrush", pages[2], faceZone, "OnFoundationBrushTool");
             Brush(ui, view, "highLightBrush", pages[3], view.highLightPainter, "Makeup/HighLight.png", "OnHighLightToolWorking", "OnHighLightToolComplete");
-            PageButton("btnGoOn", pages[4], 0, 0, ui, 5);
+            FadeBrush(view, "highLightFadeBrush", pages[4], faceZone, "OnHighLightBrushTool");
 
             Transform bowls = Rect("bowls", pages[5], 0, 0, 768, 180);
             Button bowl = Button("bowl", bowls, 0, 0, ui, "ShowFacePaintBar");
@@ -199,7 +202,7 @@ namespace Player
             ui.eyelashBurshTools = new ScribbleTool[4];
             for (int i = 0; i < 4; i++)
             {
-                ScribbleTool brush = ui.eyelashBurshTools[i] = Tool<ScribbleTool>("eyelashBrush" + (i + 1), pages[6], i * 160 - 240);
+                ScribbleTool brush = ui.eyelashBurshTools[i] = Tool<MakeupScribbleTool>("eyelashBrush" + (i + 1), pages[6], i * 160 - 240);
                 brush.painterCanvas = view.eyelashPainters[i];
                 brush.sourceTexPath = "Makeup/eyelash/" + (i + 1) + "_1.png";
                 brush.keepStatus = true;
@@ -239,6 +242,14 @@ namespace Player
             Bind(brush.onToolStart, view, "kylieCloseEye");
             Bind(brush.onDraggingTool, ui, working, painter.GetComponent<PaintCompleteChecker>());
             Bind(brush.onComplete, ui, complete, brush);
+        }
+
+        // a brush that brings a layer in while it is held over the face
+        static void FadeBrush(MakeupViewController view, string name, Transform page, Collider2D faceZone, string method)
+        {
+            CollisionTriggerTool brush = Tool<CollisionTriggerTool>(name, page, 0);
+            brush.colliders = new[] { faceZone };
+            Bind(brush.onHoverCollisionsEvt, view, method, brush);
         }
 
         static NextPageTool PageButton(string name, Transform parent, float x, float y, MakeupUIController ui, int nextPage)

@@ -135,11 +135,12 @@ public class RenderTexturePainter : MonoBehaviour
         m_isDrawing = false;
     }
 
+    // an eraser starts from the whole layer, a pen from an empty canvas
     public void ResetCanvas()
     {
         if (m_isInited)
         {
-            System.Array.Clear(m_mask, 0, m_mask.Length);
+            System.Array.Fill(m_mask, isEraser);
         }
         m_isDrawing = false;
     }
