@@ -214,10 +214,10 @@ namespace Player
         static void Aim(Vector2 at, GameObject aimed)
         {
             GameObject hit = EventSystem.Raycast(at);
-            Collider2D[] hits = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(at));
-            if (hit == null && hits.Length > 0)
+            if (hit == null)
             {
-                hit = hits[0].gameObject;
+                Collider2D[] hits = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(at));
+                hit = hits.Length > 0 ? hits[0].gameObject : null;
             }
             if (aimed != null && hit != null && !hit.transform.IsChildOf(aimed.transform))
             {
