@@ -38,6 +38,10 @@ namespace UnityEngine
         }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+
+        // nothing is rendered here, so there are no screen pixels to read
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
     }
 
     public class RenderTexture : Texture

@@ -123,6 +123,10 @@ namespace Dailycare.Tests
             Assert.Equal(1f, button.transform.localScale.x, 3);
             Assert.True(Printed("sound UI/button_camera"));
             Assert.NotNull(GameObject.Find("/Canvas/PhotoPopUp(Clone)"));
+            Sprite photo = Get<UnityEngine.UI.Image>("/Canvas/PhotoPopUp(Clone)/photo").sprite;
+            Play("wait 3");
+            Assert.Null(GameObject.Find("/Canvas/PhotoPopUp(Clone)"));
+            Assert.False(photo || photo.texture);
         }
 
         [Fact]
@@ -140,6 +144,10 @@ namespace Dailycare.Tests
             Play("wait 0.8");
             Assert.NotNull(GameObject.Find("/BlockLayer(Clone)"));
             Play("wait 0.3");
+            Assert.Null(GameObject.Find("/BlockLayer(Clone)"));
+            BlockLayer.Show();
+            BlockLayer.Remove();
+            Play("wait 0.1");
             Assert.Null(GameObject.Find("/BlockLayer(Clone)"));
         }
 

@@ -112,7 +112,11 @@ namespace Dailycare.Tests
         {
             StartOnPage(1);
             Assert.Equal(0, Get<Image>("/Canvas/top/progressBar/bar").fillAmount);
+            RenderTexturePainter painter = Get<RenderTexturePainter>("/MakeupView/kylie/face/foundationPainter");
+            Texture2D pen = painter.penTex = new Texture2D(32, 32);
             Play(Drag("page1/foundationBrush", 344, 732), "wait 0.4", Drag("page1/foundationBrush", 384, 732), "wait 0.4");
+            Assert.Same(pen, painter.penTex);
+            Material canvas = painter.canvasMat;
             Assert.Equal(1, Page);
             Assert.False(Printed("congratulations"));
             Assert.InRange(Get<Image>("/Canvas/top/progressBar/bar").fillAmount, 0.6f, 0.7f);
@@ -128,6 +132,7 @@ namespace Dailycare.Tests
             Rub("page2/foundationFadeBrush");
             Assert.True(Get<SpriteRenderer>("/MakeupView/kylie/face/foundation").color.a >= 1);
             Assert.Null(GameObject.Find("/MakeupView/kylie/face/foundationPainter"));
+            Assert.False(canvas);
             Assert.Equal(3, Page);
         }
 
@@ -135,8 +140,10 @@ namespace Dailycare.Tests
         public void SecondEyelashBrushResetsTheFirstOnesPainting()
         {
             StartOnPage(6);
+            Texture2D pen = Get<RenderTexturePainter>("/MakeupView/kylie/face/eyelashPainter1").penTex = new Texture2D(32, 32);
             Play(Drag("page6/eyelashBrush1", 384, 752), "wait 0.5");
             Assert.True(Painted("eyelashPainter1") > 0);
+            Assert.Same(pen, Get<RenderTexturePainter>("/MakeupView/kylie/face/eyelashPainter1").penTex);
 
             Play(Drag("page6/eyelashBrush2", 384, 752), "wait 0.5");
             Assert.Equal(0, Painted("eyelashPainter1"));

@@ -154,12 +154,12 @@ public class ScribbleTool : BaseTool
             {
                 painterCanvas.sourceTex  = BasePageManager.cacheTexture2D[sourceTexPath];
                 painterCanvas.brushScale = penScale;
-                painterCanvas.penTex     = penTex;
+                painterCanvas.penTex     = penTex != null ? penTex : painterCanvas.penTex;
                 painterCanvas.isEraser    = false;
                 painterCanvas.Init();
             }
             painterCanvas.brushScale = penScale;
-            painterCanvas.penTex     = penTex;
+            painterCanvas.penTex     = penTex != null ? penTex : painterCanvas.penTex;
             painterCanvas.SetIsEraser(false);
         }
     }

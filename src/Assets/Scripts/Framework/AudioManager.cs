@@ -83,7 +83,7 @@ public class AudioManager : MonoBehaviour
     {
         foreach (KeyValuePair<string, AudioSource> music in new List<KeyValuePair<string, AudioSource>>(m_musics))
         {
-            if (music.Value.clip && music.Value.clip.name == path)
+            if (music.Value.clip && music.Value.clip == Resources.Load<AudioClip>(path))
             {
                 StopMusicByGUID(music.Key);
             }

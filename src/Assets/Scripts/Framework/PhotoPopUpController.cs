@@ -17,6 +17,8 @@ public class PhotoPopUpController : MonoBehaviour
 
         yield return new WaitForEndOfFrame();
         Texture2D picture = new Texture2D(Screen.width, Screen.height) { name = "photo" };
+        picture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        picture.Apply();
         photo.sprite = Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), Vector2.one * 0.5f);
         flash.color = Color.white;
         SendToScene("OnCameraOver");
@@ -25,6 +27,8 @@ public class PhotoPopUpController : MonoBehaviour
         yield return photo.transform.DOScale(1, 0.5f).SetEase(Ease.OutBack).WaitForCompletion();
         yield return new WaitForSeconds(showTime);
         yield return photo.transform.DOScale(0, 0.3f).SetEase(Ease.InBack).WaitForCompletion();
+        Destroy(photo.sprite);
+        Destroy(picture);
         Destroy(gameObject);
     }
 

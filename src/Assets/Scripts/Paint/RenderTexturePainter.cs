@@ -85,6 +85,10 @@ public class RenderTexturePainter : MonoBehaviour
         m_mask = new bool[m_columns * m_rows];
         m_renderTexture = new RenderTexture(width, height, 0);
         m_painters[m_renderTexture] = this;
+        if (m_canvasMat != null)
+        {
+            Destroy(m_canvasMat);
+        }
         m_canvasMat = new Material(paintType == PaintType.Scribble ? scribbleShader : paintShader);
         m_canvasMat.SetTexture("_SourceTex", sourceTex);
         m_canvasMat.mainTexture = m_renderTexture;
@@ -195,6 +199,10 @@ public class RenderTexturePainter : MonoBehaviour
         if (isAutoDestroy)
         {
             Dispose();
+        }
+        if (m_canvasMat != null)
+        {
+            Destroy(m_canvasMat);
         }
     }
 

@@ -61,12 +61,12 @@ public class MakeupScribbleTool : ScribbleTool
             {
                 painterCanvas.sourceTex = BasePageManager.cacheTexture2D[sourceTexPath];
                 painterCanvas.brushScale = penScale;
-                painterCanvas.penTex = penTex;
+                painterCanvas.penTex = penTex != null ? penTex : painterCanvas.penTex;
                 painterCanvas.isEraser = false;
                 painterCanvas.Init();
             }
             painterCanvas.brushScale = penScale;
-            painterCanvas.penTex = penTex;
+            painterCanvas.penTex = penTex != null ? penTex : painterCanvas.penTex;
             painterCanvas.SetIsEraser(false);
 
             if (painter2)
@@ -75,12 +75,12 @@ public class MakeupScribbleTool : ScribbleTool
                 {
                     painter2.sourceTex = BasePageManager.cacheTexture2D[sourceTexPath];
                     painter2.brushScale = penScale;
-                    painter2.penTex = penTex;
+                    painter2.penTex = penTex != null ? penTex : painter2.penTex;
                     painter2.isEraser = false;
                     painter2.Init();
                 }
                 painter2.brushScale = penScale;
-                painter2.penTex = penTex;
+                painter2.penTex = penTex != null ? penTex : painter2.penTex;
                 painter2.SetIsEraser(false);
             }
 
