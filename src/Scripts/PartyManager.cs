@@ -103,7 +103,7 @@ public class PartyManager : GamePageManager
 
 	protected override void OnLoadingRemoved()
 	{
-		ModuleManager.Instance.EnterModule("dailycare1.0_noncore_makeup", false);
+		ModuleManager.Instance.EnterModule("dailycare1.0_noncore_party", false);
 		
 		viewController.MoveToNextZone();
 

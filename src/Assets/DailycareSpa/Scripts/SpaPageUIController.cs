@@ -117,7 +117,7 @@ public class SpaPageUIController : MonoBehaviour
     public void OnClickFinish()
     {
         AudioManager.Instance.PlaySoundEffect("UI/menu_close");
-        buttonFinish.transform.DOLocalMoveX(60, 0.5f).SetEase(Ease.InBack);
+        (buttonFinish.transform as RectTransform).DOAnchorPosX(60, 0.5f).SetEase(Ease.InBack);
         buttonFinish.enabled = false;
         Loading load = Instantiate(Resources.Load<Loading>("Loading"));
         load.nextScene = "MapPage";

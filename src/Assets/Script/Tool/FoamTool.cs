@@ -101,7 +101,7 @@ public class FoamTool : BaseTool
         }
         if (dragingToolSound && !string.IsNullOrEmpty(m_dragingToolSoundId))
         {
-            AudioManager.Instance.StopMusicByPath(m_dragingToolSoundId);
+            AudioManager.Instance.StopMusicByGUID(m_dragingToolSoundId);
         }
         tool_default_Image.sprite = m_tool_default_sprite;
 

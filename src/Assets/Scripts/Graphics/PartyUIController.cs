@@ -63,11 +63,11 @@ public class PartyUIController : MonoBehaviour {
     public void OnClickFinish()
     {
         HidePrevBtn();
-        HidePrevBtn();
+        HideNextBtn();
 
         PartyManager.Instance.viewController.DisablePeopleColliders();
         AudioManager.Instance.PlaySoundEffect("UI/menu_close");
-        buttonFinish.transform.DOLocalMoveX(60, 0.5f).SetEase(Ease.InBack);
+        (buttonFinish.transform as RectTransform).DOAnchorPosX(60, 0.5f).SetEase(Ease.InBack);
         buttonFinish.enabled = false;
 
         Loading loadingPrefab = Instantiate(Resources.Load<Loading>("Loading"));

@@ -89,7 +89,7 @@ public class JuiceMiniGameController : MonoBehaviour
             juice.DOMove(new Vector3(juicerTop.transform.position.x, juicerTop.transform.position.y + 0.5f, 0), 0.2f)
                 .OnComplete(() =>
                 {
-                    juice.GetComponent<SpriteRenderer>().DOFade(1, 0.2f).OnComplete(() =>
+                    juice.GetComponent<SpriteRenderer>().DOFade(0, 0.2f).OnComplete(() =>
                     {
                         Destroy(juice.gameObject);
                     });

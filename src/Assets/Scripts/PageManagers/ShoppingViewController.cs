@@ -88,10 +88,10 @@ public class ShoppingViewController : MonoBehaviour
         m_nickiAnimator.SetTrigger("WalkTrigger");
         m_kylieAnimator.SetTrigger("WalkTrigger");
 
-        if (m_currentZone == 2)
+        if (m_currentZone == 1)
         {
             ShoppingPageManager.Instance.uiController.HideFinishBtn();
-            StartCoroutine(MoveKylieToPoints(new Vector3[] { wayPoints[m_currentZone].localPosition, wayPoints[m_currentZone - 1].localPosition }));
+            StartCoroutine(MoveKylieToPoints(new Vector3[] { wayPoints[m_currentZone + 1].localPosition, wayPoints[m_currentZone].localPosition }));
         }
         else
             StartCoroutine(MoveKylieToPoints(new Vector3[] { wayPoints[m_currentZone].localPosition }));
@@ -146,7 +146,7 @@ public class ShoppingViewController : MonoBehaviour
 
     void LateUpdate()
     {
-        nicki.localPosition = Vector3.Lerp(nicki.localPosition, kylie.localPosition + new Vector3(-2, 0.2f, 10), 2.5f * Time.time);
+        nicki.localPosition = Vector3.Lerp(nicki.localPosition, kylie.localPosition + new Vector3(-2, 0.2f, 10), 2.5f * Time.deltaTime);
     }
 
     //区域切换

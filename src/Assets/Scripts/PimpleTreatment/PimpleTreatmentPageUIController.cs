@@ -91,7 +91,7 @@ public class PimpleTreatmentPageUIController : MonoBehaviour
 	{
         AudioManager.Instance.PlaySoundEffect("UI/menu_close");
 
-		buttonFinish.transform.DOLocalMoveX(60,0.5f).SetEase(Ease.InBack);
+		((RectTransform)buttonFinish.transform).DOAnchorPosX(60,0.5f).SetEase(Ease.InBack);
 		buttonFinish.enabled = false;
 
 		var loading = (Loading)GameObject.Instantiate(Resources.Load<Loading>("Loading"));

@@ -90,7 +90,7 @@ public class MakeupUIController : MonoBehaviour {
     public void OnClickFinish() {
 
         AudioManager.Instance.PlaySoundEffect("UI/menu_close");
-        buttonFinish.transform.DOLocalMoveX(60, 0.5f).SetEase(Ease.InBack);
+        (buttonFinish.transform as RectTransform).DOAnchorPosX(60, 0.5f).SetEase(Ease.InBack);
         buttonFinish.enabled = false;
 
         if (MakeupManager.Instance.dressViewController.gameObject.activeSelf)
@@ -902,6 +902,7 @@ public class MakeupUIController : MonoBehaviour {
 
         if (BasePageManager.cacheSprite.ContainsKey(url)) {
             tool.tool_default_Image.sprite = BasePageManager.cacheSprite[url];
+            tool.tool_default_Image.SetNativeSize();
         }
         else {
 

@@ -99,7 +99,7 @@ public class RoomDecUIController : MonoBehaviour
 	{
 		AudioManager.Instance.PlaySoundEffect("UI/menu_close");
 
-		buttonFinish.transform.DOLocalMoveX(60f, 0.5f)
+		(buttonFinish.transform as RectTransform).DOAnchorPosX(60f, 0.5f)
 		.SetEase(Ease.InBack);
 
 		buttonFinish.enabled = false;
