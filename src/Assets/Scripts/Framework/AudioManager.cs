@@ -81,9 +81,10 @@ public class AudioManager : MonoBehaviour
 
     public void StopMusicByPath(string path)
     {
+        AudioClip clip = Resources.Load<AudioClip>(path);
         foreach (KeyValuePair<string, AudioSource> music in new List<KeyValuePair<string, AudioSource>>(m_musics))
         {
-            if (music.Value.clip && music.Value.clip == Resources.Load<AudioClip>(path))
+            if (music.Value.clip && music.Value.clip == clip)
             {
                 StopMusicByGUID(music.Key);
             }
