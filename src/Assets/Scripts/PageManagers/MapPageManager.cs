@@ -39,7 +39,7 @@ public class MapPageManager : GamePageManager
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 
-		RateUsPopUp rateUs = Instantiate(Resources.Load<RateUsPopUp>("RateUsPopUp")) as RateUsPopUp;
+		RateUsPopUp rateUs = Instantiate(Resources.Load<RateUsPopUp>("RateUsPopUp"));
 		rateUs.transform.SetParent (GameObject.FindGameObjectWithTag ("Canvas").transform);
 		rateUs.transform.localScale = Vector3.one;
 		rateUs.transform.localPosition = Vector3.zero;

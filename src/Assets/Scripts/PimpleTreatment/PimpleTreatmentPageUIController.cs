@@ -94,7 +94,7 @@ public class PimpleTreatmentPageUIController : MonoBehaviour
 		((RectTransform)buttonFinish.transform).DOAnchorPosX(60,0.5f).SetEase(Ease.InBack);
 		buttonFinish.enabled = false;
 
-		var loading = (Loading)GameObject.Instantiate(Resources.Load<Loading>("Loading"));
+		var loading = GameObject.Instantiate(Resources.Load<Loading>("Loading"));
 		loading.nextScene = "MapPage";
 		loading.delay = 0.6f;
         if (UnlockManager.instance.GetUnlockMapLevel() < 2)

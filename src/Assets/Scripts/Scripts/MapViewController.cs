@@ -34,7 +34,7 @@ public class MapViewController : MonoBehaviour
 			{
 				if(i < unlockLevel)
 				{
-					m_meuns[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+					m_meuns[i].GetComponent<SpriteRenderer>().color = Color.white;
 				}
 				else
 				{
@@ -53,7 +53,7 @@ public class MapViewController : MonoBehaviour
 			{
 				if(i < unlockLevel)
 				{
-					m_meuns[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+					m_meuns[i].GetComponent<SpriteRenderer>().color = Color.white;
 				}
 				else
 				{
@@ -64,7 +64,7 @@ public class MapViewController : MonoBehaviour
 
 		if(GameManager.Instance.makeupKylie)
 		{
-			GameObject makeupKylie = Instantiate(GameManager.Instance.makeupKylie) as GameObject;
+			GameObject makeupKylie = Instantiate(GameManager.Instance.makeupKylie);
 			makeupKylie.transform.parent = kylie.transform.parent;
 			makeupKylie.transform.localScale = kylie.transform.localScale;
 			makeupKylie.transform.localPosition = kylie.transform.localPosition;
@@ -153,7 +153,7 @@ public class MapViewController : MonoBehaviour
 
 		AudioManager.Instance.PlaySoundEffect("UI/button_common");
 
-		Loading loading = Instantiate(Resources.Load<Loading>("Loading")) as Loading;
+		Loading loading = Instantiate(Resources.Load<Loading>("Loading"));
 		loading.delay = 1.5f;
 		loading.nextScene = levelName;
 

@@ -25,7 +25,7 @@ public class MakeupDressViewController : MonoBehaviour
         if (GameManager.Instance.savedKylie != null)
         {
             DestroyImmediate(kylie.Find("kylie002").gameObject);
-            GameObject k = Instantiate(GameManager.Instance.savedKylie) as GameObject;
+            GameObject k = Instantiate(GameManager.Instance.savedKylie);
             k.transform.parent = kylie;
             k.name = "kylie002";
             k.SetActive(true);

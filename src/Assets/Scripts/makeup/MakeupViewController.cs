@@ -30,14 +30,14 @@ public class MakeupViewController : MonoBehaviour
 
     public void Init()
     {
-        highLightLine.sprite = BasePageManager.cacheSprite["Makeup/HighLightLine.png"] as Sprite;
-        highLight.sprite = BasePageManager.cacheSprite["Makeup/HighLight1.png"] as Sprite;
-        highLightPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/HighLight.png"] as Texture2D;
+        highLightLine.sprite = BasePageManager.cacheSprite["Makeup/HighLightLine.png"];
+        highLight.sprite = BasePageManager.cacheSprite["Makeup/HighLight1.png"];
+        highLightPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/HighLight.png"];
         highLightPainter.Init();
         
-        foundationLine.sprite = BasePageManager.cacheSprite["Makeup/FoundationLine.png"] as Sprite;
-        foundation.sprite = BasePageManager.cacheSprite["Makeup/Foundation1.png"] as Sprite;
-        foundationPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/Foundation.png"] as Texture2D;
+        foundationLine.sprite = BasePageManager.cacheSprite["Makeup/FoundationLine.png"];
+        foundation.sprite = BasePageManager.cacheSprite["Makeup/Foundation1.png"];
+        foundationPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/Foundation.png"];
         foundationPainter.Init();
     }
 
@@ -47,7 +47,7 @@ public class MakeupViewController : MonoBehaviour
         {
             if(!eyelashPainters[i].isInited)
             {
-                eyelashPainters[i].sourceTex = BasePageManager.cacheTexture2D["Makeup/eyelash/" + (i+1) + "_1.png"] as Texture2D;
+                eyelashPainters[i].sourceTex = BasePageManager.cacheTexture2D["Makeup/eyelash/" + (i+1) + "_1.png"];
                 eyelashPainters[i].Init();
 
                 BasePageManager.cacheTexture2D["Makeup/eyelash/" + (i+1) + "_1.png"] = null;
@@ -59,11 +59,11 @@ public class MakeupViewController : MonoBehaviour
     {
         if(!lipstickUpPainter.isInited)
         {
-            lipstickUpPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/mouth/mouth1/1u.png"] as Texture2D;
+            lipstickUpPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/mouth/mouth1/1u.png"];
             lipstickUpPainter.sourceTex.name = "1u";
             lipstickUpPainter.Init();
 
-            lipstickBottomPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/mouth/mouth1/1d.png"] as Texture2D;
+            lipstickBottomPainter.sourceTex = BasePageManager.cacheTexture2D["Makeup/mouth/mouth1/1d.png"];
             lipstickBottomPainter.sourceTex.name = "1d";
             lipstickBottomPainter.Init();
 
