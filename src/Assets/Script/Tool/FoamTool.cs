@@ -136,13 +136,13 @@ public class FoamTool : BaseTool
             {
                 if (Vector2.Distance(localPos, foamPos) < checkData.gridSize.x * 0.01f)
                 {
-                    Transform temp = Instantiate(foamPrefab);
-                    temp.parent        = foamAddContainer;
-                    temp.localScale    = Vector3.zero;
-                    temp.localPosition =
+                    Transform foam = Instantiate(foamPrefab);
+                    foam.parent        = foamAddContainer;
+                    foam.localScale    = Vector3.zero;
+                    foam.localPosition =
                         new Vector3(foamPos.x + Random.Range(-randomOffset, randomOffset), foamPos.y + Random.Range(-randomOffset, randomOffset), -foamAddContainer.childCount * 0.01f);
-                    temp.DOScale(foamPrefab.localScale.x + Random.Range(-randomScale, randomScale), 0.3f);
-                    foamsDictionary[foamPosStr] = temp;
+                    foam.DOScale(foamPrefab.localScale.x + Random.Range(-randomScale, randomScale), 0.3f);
+                    foamsDictionary[foamPosStr] = foam;
                     if (addFoamSound)
                     {
                         AudioManager.Instance.PlaySoundEffect(addFoamSound);

@@ -60,11 +60,11 @@ public class GameTipAlertPopController : MonoBehaviour
         RectTransform prefab = Resources.Load<RectTransform>("GameTipAlertPop");
         if (prefab)
         {
-            RectTransform instance = Instantiate(prefab);
-            instance.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
-            instance.localScale = Vector3.one;
-            instance.localPosition = Vector3.zero;
-            return instance.GetComponent<GameTipAlertPopController>();
+            RectTransform pop = Instantiate(prefab);
+            pop.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+            pop.localScale = Vector3.one;
+            pop.localPosition = Vector3.zero;
+            return pop.GetComponent<GameTipAlertPopController>();
         }
         return null;
     }

@@ -32,11 +32,11 @@ public class ScenLockedController : MonoBehaviour
 
     void ShowVideoAlert() {
         string prefabName = "AndroidVideoAlert";
-        Transform prefab = Instantiate(Resources.Load<Transform>(prefabName));
-        prefab.SetParent(transform.parent);
-        prefab.localScale = Vector3.one;
-        prefab.localPosition = Vector3.zero;
-        prefab.GetComponent<VideoAlert>().SetVideoUnlockCallback(unlockId, OnUnlock);
+        Transform alert = Instantiate(Resources.Load<Transform>(prefabName));
+        alert.SetParent(transform.parent);
+        alert.localScale = Vector3.one;
+        alert.localPosition = Vector3.zero;
+        alert.GetComponent<VideoAlert>().SetVideoUnlockCallback(unlockId, OnUnlock);
     }
 
     void OnUnlock()

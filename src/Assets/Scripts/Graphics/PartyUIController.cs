@@ -70,8 +70,8 @@ public class PartyUIController : MonoBehaviour {
         (buttonFinish.transform as RectTransform).DOAnchorPosX(60, 0.5f).SetEase(Ease.InBack);
         buttonFinish.enabled = false;
 
-        Loading loadingPrefab = Instantiate(Resources.Load<Loading>("Loading"));
-        loadingPrefab.nextScene = "MapPage";
+        Loading loading = Instantiate(Resources.Load<Loading>("Loading"));
+        loading.nextScene = "MapPage";
         BasePageManager.sharedData["LevelComplete"] = true;
     }
 

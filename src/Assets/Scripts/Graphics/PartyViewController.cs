@@ -85,28 +85,28 @@ public class PartyViewController : MonoBehaviour {
         if (GameManager.Instance.makeupKylie != null)
         {
             GameObject kylieOriginal = kylie.Find("kylie0021").gameObject;
-            GameObject kylie2 = Instantiate(GameManager.Instance.makeupKylie) as GameObject;
-            kylie2.transform.parent = kylie;
-            kylie2.name = "kylie0021";
-            kylie2.SetActive(true);
-            kylie2.transform.localScale = Vector3.one;
-            kylie2.transform.localRotation = new Quaternion(0, 0, 0, 1);
-            kylie2.transform.localPosition = Vector3.zero;
-            kylie2.AddComponent<AudioSource>();
-            kylie2.AddComponent<DialogAnimController>();
-            AnimationAudios aa = kylie2.AddComponent<AnimationAudios>();
-            aa.clips = kylieOriginal.GetComponent<AnimationAudios>().clips;
-            UGUIDialogText ugui = kylie2.AddComponent<UGUIDialogText>();
-            UGUIDialogText ugui1 = kylieOriginal.GetComponent<UGUIDialogText>();
-            ugui.textDialog = ugui1.textDialog;
-            ugui.words = ugui1.words;
-            Animator an = kylie2.GetComponent<Animator>();
-            an.runtimeAnimatorController = kylieOriginal.GetComponent<Animator>().runtimeAnimatorController;
-            an.enabled = true;
+            GameObject makeupKylie = Instantiate(GameManager.Instance.makeupKylie);
+            makeupKylie.transform.parent = kylie;
+            makeupKylie.name = "kylie0021";
+            makeupKylie.SetActive(true);
+            makeupKylie.transform.localScale = Vector3.one;
+            makeupKylie.transform.localRotation = Quaternion.identity;
+            makeupKylie.transform.localPosition = Vector3.zero;
+            makeupKylie.AddComponent<AudioSource>();
+            makeupKylie.AddComponent<DialogAnimController>();
+            AnimationAudios animationAudios = makeupKylie.AddComponent<AnimationAudios>();
+            animationAudios.clips = kylieOriginal.GetComponent<AnimationAudios>().clips;
+            UGUIDialogText dialogText = makeupKylie.AddComponent<UGUIDialogText>();
+            UGUIDialogText originalDialogText = kylieOriginal.GetComponent<UGUIDialogText>();
+            dialogText.textDialog = originalDialogText.textDialog;
+            dialogText.words = originalDialogText.words;
+            Animator animator = makeupKylie.GetComponent<Animator>();
+            animator.runtimeAnimatorController = kylieOriginal.GetComponent<Animator>().runtimeAnimatorController;
+            animator.enabled = true;
 
             Destroy(kylieOriginal);
 
-            m_kylieAnimator = an;
+            m_kylieAnimator = animator;
             StartCoroutine(PlayAnim());
         }
         else
@@ -373,10 +373,10 @@ public class PartyViewController : MonoBehaviour {
         pop.transform.localScale = Vector3.one;
     }
 
-    IEnumerator DelayAnim(Animator trans, string animName, float delay)
+    IEnumerator DelayAnim(Animator animator, string animName, float delay)
     {
         yield return delay;
-        trans.GetComponentInChildren<Animator>().Play(animName);
+        animator.GetComponentInChildren<Animator>().Play(animName);
     }
 
     public void MoveToNextZone()

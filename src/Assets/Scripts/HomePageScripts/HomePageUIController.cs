@@ -53,13 +53,13 @@ public class HomePageUIController : MonoBehaviour
         tr.localPosition = Vector3.zero;
     }
 
-    private void OnAudioChange(bool flag)
+    private void OnAudioChange(bool isOn)
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        btnAudio.GetComponent<Toggle>().isOn = flag;
+        btnAudio.GetComponent<Toggle>().isOn = isOn;
 
-        PlayerPrefs.SetInt("audio", flag ? 1 : 0);
-        AudioListener.volume = (flag ? 1 : 0);
+        PlayerPrefs.SetInt("audio", isOn ? 1 : 0);
+        AudioListener.volume = (isOn ? 1 : 0);
         PlayerPrefs.Save();
     }
 

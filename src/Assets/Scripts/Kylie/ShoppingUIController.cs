@@ -392,46 +392,46 @@ public class ShoppingUIController : MonoBehaviour
 
     public void UnlockIcons()
     {
-        ToolIconButton[] icons1 = clothTopIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons1.Length; i++)
+        ToolIconButton[] clothTopButtons = clothTopIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < clothTopButtons.Length; i++)
         {
-            icons1[i].Unlock();
+            clothTopButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons2 = clothBottomIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons2.Length; i++)
+        ToolIconButton[] clothBottomButtons = clothBottomIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < clothBottomButtons.Length; i++)
         {
-            icons2[i].Unlock();
+            clothBottomButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons3 = clothSkirtIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons3.Length; i++)
+        ToolIconButton[] clothSkirtButtons = clothSkirtIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < clothSkirtButtons.Length; i++)
         {
-            icons3[i].Unlock();
+            clothSkirtButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons4 = headwearIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons4.Length; i++)
+        ToolIconButton[] headwearButtons = headwearIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < headwearButtons.Length; i++)
         {
-            icons4[i].Unlock();
+            headwearButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons5 = handwearIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons5.Length; i++)
+        ToolIconButton[] handwearButtons = handwearIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < handwearButtons.Length; i++)
         {
-            icons5[i].Unlock();
+            handwearButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons6 = necklaceIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons6.Length; i++)
+        ToolIconButton[] necklaceButtons = necklaceIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < necklaceButtons.Length; i++)
         {
-            icons6[i].Unlock();
+            necklaceButtons[i].Unlock();
         }
 
-        ToolIconButton[] icons7 = shoesIcons.GetComponentsInChildren<ToolIconButton>(true);
-        for (int i = 0; i < icons7.Length; i++)
+        ToolIconButton[] shoesButtons = shoesIcons.GetComponentsInChildren<ToolIconButton>(true);
+        for (int i = 0; i < shoesButtons.Length; i++)
         {
-            icons7[i].Unlock();
+            shoesButtons[i].Unlock();
         }
     }
 }

@@ -49,10 +49,10 @@ public class JuiceMiniGameController : MonoBehaviour
         });
     }
 
-    public void OnAddJuiceToJuicer(Transform juice)
+    public void OnAddJuiceToJuicer(Transform fruit)
     {
         var piecePath = string.Empty;
-        switch (juice.name)
+        switch (fruit.name)
         {
             case "Kiwi":
                 piecePath = "juice/kiwi_piece";
@@ -77,21 +77,21 @@ public class JuiceMiniGameController : MonoBehaviour
         if (!string.IsNullOrEmpty(piecePath))
         {
             AudioManager.Instance.PlaySoundEffect("Tools/comm_place");
-            Destroy(juice.GetComponent<Collider2D>());
-            Destroy(juice.GetComponent<SpriteDrag>());
-            var col = juice.GetComponent<SpriteCollisionTriggerTool>();
+            Destroy(fruit.GetComponent<Collider2D>());
+            Destroy(fruit.GetComponent<SpriteDrag>());
+            var col = fruit.GetComponent<SpriteCollisionTriggerTool>();
             if (col.draggingTips)
             {
                 col.draggingTips.gameObject.SetActive(false);
             }
 
             Destroy(col);
-            juice.DOMove(new Vector3(juicerTop.transform.position.x, juicerTop.transform.position.y + 0.5f, 0), 0.2f)
+            fruit.DOMove(new Vector3(juicerTop.transform.position.x, juicerTop.transform.position.y + 0.5f, 0), 0.2f)
                 .OnComplete(() =>
                 {
-                    juice.GetComponent<SpriteRenderer>().DOFade(0, 0.2f).OnComplete(() =>
+                    fruit.GetComponent<SpriteRenderer>().DOFade(0, 0.2f).OnComplete(() =>
                     {
-                        Destroy(juice.gameObject);
+                        Destroy(fruit.gameObject);
                     });
                     StartCoroutine(AddPiece(piecePath, 0));
                     StartCoroutine(AddPiece(piecePath, 0.2f));
@@ -243,7 +243,7 @@ public class JuiceMiniGameController : MonoBehaviour
         AudioManager.Instance.StopMusicByPath("Tools/pourwater");
         yield return new WaitForSeconds(1f);
 
-        juicerBowl.DOLocalRotate(new Vector3(0, 0, 0), 0.3f).OnComplete(() =>
+        juicerBowl.DOLocalRotate(Vector3.zero, 0.3f).OnComplete(() =>
         {
             juice.sprite = m_juiceDefault;
             juicerBowl.DOLocalMove(new Vector3(-0.03f, -0.09f), 0.5f).OnComplete(() =>

@@ -285,12 +285,12 @@ public class PimpleTreatmentViewController : MonoBehaviour
 
 			if(tool.currentCollider.transform.localScale.x <= 0.61f)
 			{
-				ParticleSystem pimple = Instantiate(Resources.Load<ParticleSystem>("PimpleParticle"));
-				pimple.startDelay = 2f;
-				pimple.transform.parent = this.transform;
-				pimple.transform.localScale = Vector3.one;
-				pimple.transform.position = tool.currentCollider.transform.position;
-				Destroy(pimple.gameObject,3f);
+				ParticleSystem particle = Instantiate(Resources.Load<ParticleSystem>("PimpleParticle"));
+				particle.startDelay = 2f;
+				particle.transform.parent = this.transform;
+				particle.transform.localScale = Vector3.one;
+				particle.transform.position = tool.currentCollider.transform.position;
+				Destroy(particle.gameObject,3f);
 				
 				tool.currentCollider.transform.DOScale(0.4f,0.2f);
 				Destroy(tool.currentCollider);

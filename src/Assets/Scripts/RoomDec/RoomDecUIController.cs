@@ -241,39 +241,39 @@ public class RoomDecUIController : MonoBehaviour
 	public void UnlockIcons()
 	{
 		var icons = balloonIcon.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 
 		icons = decorationIcons.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 
 		icons = lineIcons.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 
 		icons = lightIcons.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 
 		icons = partyTitleIcons.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 
 		icons = soundsIcons.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var tid in icons)
+		foreach (var icon in icons)
 		{
-			tid.Unlock();
+			icon.Unlock();
 		}
 	}
 }

@@ -344,12 +344,12 @@ public class MakeupUIController : MonoBehaviour {
             }
 
             if (GameManager.Instance.clothBottomIcon != null) {
-                var item2 = CreateItem(GameManager.Instance.clothBottomIcon);
-                item2.transform.SetParent(dressupIcons);
-                item2.transform.localScale = Vector3.one;
-                item2.onValueChanged.AddListener((a) => {
+                var item = CreateItem(GameManager.Instance.clothBottomIcon);
+                item.transform.SetParent(dressupIcons);
+                item.transform.localScale = Vector3.one;
+                item.onValueChanged.AddListener((a) => {
                     AudioManager.Instance.PlaySoundEffect("UI/button_common");
-                    if (item2.isOn) {
+                    if (item.isOn) {
                         MakeupManager.Instance.dressViewController.kylieDressup.ShowBottom();
                         GamePageManager.gamePageInstance.PlayRandomSound();
                     }

@@ -68,11 +68,11 @@ public class BackMapAlertPopController : MonoBehaviour
         RectTransform prefab = Resources.Load<RectTransform>("BackMapAlertPop");
         if (prefab)
         {
-            RectTransform pgb = Instantiate(prefab);
-            pgb.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
-            pgb.localScale = Vector3.one;
-            pgb.localPosition = Vector3.zero;
-            return pgb.GetComponent<BackMapAlertPopController>();
+            RectTransform pop = Instantiate(prefab);
+            pop.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+            pop.localScale = Vector3.one;
+            pop.localPosition = Vector3.zero;
+            return pop.GetComponent<BackMapAlertPopController>();
         }
         return null;
     }

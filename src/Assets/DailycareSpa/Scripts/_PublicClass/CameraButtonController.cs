@@ -12,9 +12,9 @@ public class CameraButtonController : MonoBehaviour
     public void OnClickButton()
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_camera");
-        Transform pgb = Instantiate(Resources.Load<Transform>("PhotoPopUp"));
-        pgb.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
-        pgb.transform.localPosition = Vector3.zero;
-        pgb.transform.localScale = Vector3.one;
+        Transform pop = Instantiate(Resources.Load<Transform>("PhotoPopUp"));
+        pop.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+        pop.transform.localPosition = Vector3.zero;
+        pop.transform.localScale = Vector3.one;
     }
 }

@@ -75,11 +75,11 @@ public class ConfirmPopUpController : MonoBehaviour
         RectTransform prefab = Resources.Load<RectTransform>("ConfirmPopUp");
         if (prefab)
         {
-            RectTransform pgb = Instantiate(prefab);
-            pgb.SetParent(GameObject.Find("/Canvas").transform);
-            pgb.localScale = Vector3.one;
-            pgb.localPosition = Vector3.zero;
-            return pgb.GetComponent<ConfirmPopUpController>();
+            RectTransform pop = Instantiate(prefab);
+            pop.SetParent(GameObject.Find("/Canvas").transform);
+            pop.localScale = Vector3.one;
+            pop.localPosition = Vector3.zero;
+            return pop.GetComponent<ConfirmPopUpController>();
         }
         return null;
     }
